@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays a border sound on contact and grants a one-time wall bonus in offline play.
+/// </summary>
+public class Side_wall : MonoBehaviour {
+
+    public int hitWallScore = 10;
+	/// <summary>
+	/// Never reset here, so each wall gives its bonus only once until something else clears the
+	/// flag.
+	/// </summary>
+	public bool onceHit=false;
+
+	void OnCollisionEnter(Collision col)
+    {		
+		
+		if (col.gameObject.tag == "Player" || col.gameObject.tag == "kancha") {
+			
+			SingletoneBehaviour<AudioManager>.Instance.PlayOnShot (SingletoneBehaviour<AudioManager>.Instance.borderSound, 1f);
+		}
+
+		if (col.gameObject.tag == "Player") {
+				PlayerKancha pl_c=col.gameObject.GetComponent<PlayerKancha>();
+
+				if (GameManagerController.Instance.IsBallRolling == true && pl_c._turnType==PlayerKancha.TurnType.Offline && !onceHit) {
+					
+					onceHit = true;
+					GameManagerController.Instance.bonusCount++;
+					// Adds hitWallScore, 10 by default, once per wall.
+					pl_c.Score += hitWallScore;
+				} 
+			}
+			
+	}
+
+
+
+}
