@@ -111,11 +111,10 @@ public class BallHitDetection : BroadcasterAndReciever
 
                 }
             }
-            // Runs even on the first contact, so in offline play a target hit is cleared straight
-            // away by this same collision.
+            // On the pot turn that follows a target hit, touching a marble voids the pot.
             if (col.gameObject.tag == "kancha" || col.gameObject.tag == "goldenkancha") {
 
-                if (playerkancha.ShouldPotWhitoutHit && playerkancha._turnType == PlayerKancha.TurnType.Offline) {
+                if (playerkancha.ShouldPotWhitoutHit && playerkancha._turnType == PlayerKancha.TurnType.PotTurn) {
 
                     playerkancha.ShouldPotWhitoutHit = false;
                     playerkancha.BallHitFirstWithTarget = false;

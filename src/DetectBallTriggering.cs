@@ -18,7 +18,7 @@ public class DetectBallTriggering : BroadcasterAndReciever
     private void OnEnable()
     {
         // Offline play turns detection back on whenever the object is enabled.
-        if (Singleton.Instance.Type == Singleton.GameType.Offline)
+        if (Singleton.Instance.Type == Singleton.GameType.SinglePlayer)
         {
             
             _isDetectionActive = true;

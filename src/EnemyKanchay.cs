@@ -58,7 +58,7 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
         GameManagerController.Instance.Ballcount++;
         transform.localScale = new Vector3(1, 1, 1);
         transform.parent.localScale = new Vector3(1, 1, 1);
-        if (Singleton.Instance.Type == PlayingType.Single && gameObject.tag != "goldenkancha")
+        if (Singleton.Instance.Type == Singleton.GameType.SinglePlayer && gameObject.tag != "goldenkancha")
         {
             GameManagerController.Instance.ChangeKanchaMaterial(gameObject);
         }

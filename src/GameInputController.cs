@@ -131,7 +131,7 @@ public class GameInputController : BroadcasterAndReciever
     /// </summary>
     private IEnumerator SelectionKanchaUsingAi()
     {
-        if (Singleton.Instance.Type == PlayingType.Single)
+        if (Singleton.Instance.Type == Singleton.GameType.SinglePlayer)
         {
             if (PlayerPrefs.GetString("KanchaSelection") == UIKanchaSelection.SelectionType.Auto.ToString() && GameManagerController.Instance.playertries > 0)
             {
@@ -231,7 +231,7 @@ public class GameInputController : BroadcasterAndReciever
                         _isBeganStartedTargetSelection = false;
                         if (_selectedKancha != null)
                         {
-                            if (Singleton.Instance.Type == PlayingType.Single)
+                            if (Singleton.Instance.Type == Singleton.GameType.SinglePlayer)
                             {
                                 EventSys.OnTargetKanchaSelected.Invoke(_selectedKancha);
                                 StopKanchaSelectionAlreadyRunning();

@@ -313,6 +313,9 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
             this.stagesController.UpdateExistingStage(LevelManger.instance.levelcount, score, 0, playertries);
             LevelManger.instance.hideAllObjects();
             this.unlockNextLevel();
+            // The leaderboard's total is the sum of the best scores of every level.
+            PlayFabManager.Stats.score = this.stagesController.CummulativeScore();
+            OnlineServices.UpdatePlayerStat(PlayFabManager.playerdatatype.Scores.ToString(), PlayFabManager.Stats.score);
 
         });
 
@@ -757,12 +760,12 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     }
 
     /// <summary>
-    /// Tries are only counted in QuickPlay and only after the first-time tutorial flag is set. Each
+    /// Tries are only counted in single player and only after the first-time tutorial flag is set. Each
     /// call takes one try, from 3 to 2 to 1. When a call arrives at 1 try, the game is over.
     /// </summary>
     public void CalculateTries()
     {
-        if (Singleton.Instance.Type == Singleton.GameType.QuickPlay && PlayFabManager.Stats.firstTimePlay)
+        if (Singleton.Instance.Type == Singleton.GameType.SinglePlayer && PlayFabManager.Stats.firstTimePlay)
         {
             if (this.playertries > 1)
             {
@@ -870,7 +873,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     /// </summary>
     public void CheckLevelCompleted()
     {
-        if (Singleton.Instance.Type == Singleton.GameType.QuickPlay)
+        if (Singleton.Instance.Type == Singleton.GameType.SinglePlayer)
         {
             if (this.Ballcount <= 0 && this.playertries >= 1)
             {
@@ -893,6 +896,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
                     levelcompleted_panel.transform.Find("_level_count").GetComponent<Text>().text = "Level " + LevelManger.instance.levelcount;
                     dholEffect.SetActive(true);
                     SingletoneBehaviour<AudioManager>.Instance.playDholSound(SingletoneBehaviour<AudioManager>.Instance.dholSound, true);
+                    StartCoroutine(LevelCompletedAfterCelebration());
                 }
                 else
                 {
@@ -908,6 +912,13 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
                 StartCoroutine(MatchFinishEnumerator());
             }
         }
+    }
+
+    IEnumerator LevelCompletedAfterCelebration()
+    {
+        yield return new WaitForSeconds(3);
+        SingletoneBehaviour<AudioManager>.Instance.stopExtraSFx(SingletoneBehaviour<AudioManager>.Instance.soundSource2);
+        EventSys.OnLevelCompleted.Invoke();
     }
 
     IEnumerator MatchFinishEnumerator()

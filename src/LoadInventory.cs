@@ -430,7 +430,7 @@ public class LoadInventory : BroadcasterAndReciever
                     // The selection event fires before the global selected striker is stored, so
                     // listeners that read GameContants at that moment still see the previous
                     // choice.
-                    EventSys.OnPowerUpSeleted("defaultkancha");
+                    EventSys.OnPowerUpSeleted.Invoke("defaultkancha");
                     GameContants.selectedStrikerKancha = "defaultkancha";
                     offPanelOnSelection();
 
@@ -470,7 +470,7 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = false;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "SELECTED";
-                    EventSys.OnPowerUpSeleted("metal");
+                    EventSys.OnPowerUpSeleted.Invoke("metal");
                     GameContants.selectedStrikerKancha = "metal";
                 }
             }
@@ -507,7 +507,7 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = false;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "SELECTED";
-                    EventSys.OnPowerUpSeleted("bomberrang");
+                    EventSys.OnPowerUpSeleted.Invoke("bomberrang");
                     GameContants.selectedStrikerKancha = "bomberrang";
                 }
             }
@@ -540,7 +540,7 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = false;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "SELECTED";
-                    EventSys.OnPowerUpSeleted("jumping");
+                    EventSys.OnPowerUpSeleted.Invoke("jumping");
                     GameContants.selectedStrikerKancha = "jumping";
                     Debug.Log("Jumpy Kanche is using!");
                 }
@@ -574,7 +574,7 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = false;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "SELECTED";
-                    EventSys.OnPowerUpSeleted("speedy");
+                    EventSys.OnPowerUpSeleted.Invoke("speedy");
                     GameContants.selectedStrikerKancha = "speedy";
                 }
             }
@@ -608,7 +608,7 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = false;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "SELECTED";
-                    EventSys.OnPowerUpSeleted("magic");
+                    EventSys.OnPowerUpSeleted.Invoke("magic");
                     GameContants.selectedStrikerKancha = "magic";
                 }
             }
@@ -643,7 +643,7 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = false;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "SELECTED";
-                    EventSys.OnPowerUpSeleted("bouncy");
+                    EventSys.OnPowerUpSeleted.Invoke("bouncy");
                     GameContants.selectedStrikerKancha = "bouncy";
                 }
             }

@@ -104,7 +104,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
             {
                 // Only Random mode joins or creates a room here. Other modes start nothing from
                 // this method.
-                if (Singleton.Gamemode == PlayFabManager.GameMode.Random)
+                if (Singleton.Gamemode == Singleton.GameMode.Random)
                 {
                     if (PhotonNetwork.connected)
                     {

@@ -82,6 +82,22 @@ public class OnlineServicesManager : BroadcasterAndRecieverSingletonPersistent<O
     }
     #endregion singletonc stuff
 
+    /// <summary>
+    /// Logs in when the game starts: through Game Center on iPhone, by device id elsewhere.
+    /// </summary>
+    protected override void Start()
+    {
+        base.Start();
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            SignInWithGameCenter();
+        }
+        else
+        {
+            LoginInEditor();
+        }
+    }
+
     // step 1
     public void LoginInEditor()
     {

@@ -19,6 +19,16 @@ public class Stage : MonoBehaviour {
 
 
 
+    /// <summary>
+    /// The tab's button: hides the level map and plays this tab's level.
+    /// </summary>
+    public void play_level()
+    {
+        LevelManger.instance.levelcount = level;
+        UnitySingleton<GameManagerController>.Instance.Stages_panel.SetActive(false);
+        UiEvents.Instance.play_startLevel();
+    }
+
     public void play_click_sound()
     {
         UnitySingleton<GameManagerController>.Instance.Uievent.play_click_sound();

@@ -23,7 +23,7 @@ public class Side_wall : MonoBehaviour {
 		if (col.gameObject.tag == "Player") {
 				PlayerKancha pl_c=col.gameObject.GetComponent<PlayerKancha>();
 
-				if (GameManagerController.Instance.IsBallRolling == true && pl_c._turnType==PlayerKancha.TurnType.Offline && !onceHit) {
+				if (GameManagerController.Instance.IsBallRolling == true && pl_c._turnType==PlayerKancha.TurnType.PotTurn && !onceHit) {
 					
 					onceHit = true;
 					GameManagerController.Instance.bonusCount++;

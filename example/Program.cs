@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: plays Unity's part on a phone. Loads the saved PlayerPrefs, registers the scene
+/// builders, loads the splash scene, then runs the commands read from standard input, one a line,
+/// until input ends; the prefs are saved back at exit.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string prefsPath = args.Length > 1 && args[0] == "--prefs" ? args[1]
+            : Environment.GetEnvironmentVariable("MARBLES_PREFS") ?? "marbles.prefs.json";
+        EngineHost.Reset();
+        PlayerPrefs.LoadFromFile(prefsPath);
+        Scenes.Register();
+        EngineHost.LoadSceneNow(Scenes.Splash);
+        EngineHost.Step();
+
+        var commands = new HostCommands(Console.Out);
+        string line;
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            Console.WriteLine("> " + line.Trim());
+            commands.Run(line);
+        }
+        PlayerPrefs.SaveToFile(prefsPath);
+        return 0;
+    }
+}
