@@ -13,7 +13,7 @@ public static class Program
     {
         string prefsPath = args.Length > 1 && args[0] == "--prefs" ? args[1]
             : Environment.GetEnvironmentVariable("MARBLES_PREFS") ?? "marbles.prefs.json";
-        EngineHost.Reset();
+        ResetServices();
         PlayerPrefs.LoadFromFile(prefsPath);
         Scenes.Register();
         EngineHost.LoadSceneNow(Scenes.Splash);
@@ -29,5 +29,19 @@ public static class Program
         }
         PlayerPrefs.SaveToFile(prefsPath);
         return 0;
+    }
+
+    /// <summary>A fresh engine and fresh remote services, as when the app is installed.</summary>
+    public static void ResetServices()
+    {
+        EngineHost.Reset();
+        DG.Tweening.DOTween.KillAll();
+        PhotonHost.Reset();
+        PlayFab.PlayFabServer.Reset();
+        Facebook.Unity.FacebookHost.Reset();
+        ExitGames.Client.Photon.Chat.ChatHost.Reset();
+        GoogleMobileAds.Api.AdsHost.Reset();
+        AppStore.Store.Reset();
+        Application.OpenedUrls.Clear();
     }
 }

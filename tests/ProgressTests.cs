@@ -7,7 +7,7 @@ public class ProgressTests
 {
     public ProgressTests()
     {
-        EngineHost.Reset();
+        TestHost.Fresh();
     }
 
     static PlayFabManager NewManager()

@@ -48,6 +48,9 @@ namespace UnityEngine.Events
         }
 
         public abstract void RemoveAllListeners();
+
+        /// <summary>As in Unity, a listener whose target is a destroyed object is skipped.</summary>
+        protected static bool AllowInvoke(Delegate listener) => !(listener.Target is Object o) || o;
     }
 
     [Serializable]
@@ -60,7 +63,7 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             InvokePersistent(Array.Empty<object>());
-            foreach (UnityAction l in listeners.ToList()) l();
+            foreach (UnityAction l in listeners.ToList()) if (AllowInvoke(l)) l();
         }
     }
 
@@ -74,7 +77,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> l in listeners.ToList()) l(arg0);
+            foreach (UnityAction<T0> l in listeners.ToList()) if (AllowInvoke(l)) l(arg0);
         }
     }
 
@@ -88,7 +91,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0, T1 arg1)
         {
             InvokePersistent(new object[] { arg0, arg1 });
-            foreach (UnityAction<T0, T1> l in listeners.ToList()) l(arg0, arg1);
+            foreach (UnityAction<T0, T1> l in listeners.ToList()) if (AllowInvoke(l)) l(arg0, arg1);
         }
     }
 }
