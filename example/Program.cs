@@ -15,6 +15,8 @@ public static class Program
             : Environment.GetEnvironmentVariable("MARBLES_PREFS") ?? "marbles.prefs.json";
         ResetServices();
         PlayerPrefs.LoadFromFile(prefsPath);
+        string seed = Environment.GetEnvironmentVariable("MARBLES_SEED");
+        if (seed != null) UnityEngine.Random.InitState(int.Parse(seed));
         Scenes.Register();
         EngineHost.LoadSceneNow(Scenes.Splash);
         EngineHost.Step();

@@ -31,6 +31,7 @@ public class LevelManger : BroadcasterAndReciever
     {
         hideAllObjects();
         kanchaySpawner.ClearGrid();
+        UnitySingleton<GameManagerController>.Instance.resetGameScore();
 
         holeSpawner.spawnHole();
         kanchaySpawner.SpawnKancha(kanchaySpawner.playerKancha, false);
