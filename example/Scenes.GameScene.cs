@@ -108,6 +108,7 @@ public static partial class Scenes
         gm.Dry = new PhysicMaterial("Dry");
         gm.Wet = new PhysicMaterial("Wet");
         gm.Sandy = new PhysicMaterial("Sandy");
+        gm.Levelprice = 25;
         gm.MetalHits = gm.BomberRangHits = gm.JumpyHits = gm.SpeedyHits = gm.MagicHits = gm.BouncyHits = 10;
 
         Obj("TargetMarker").AddComponent<FollowKancha>();

@@ -182,6 +182,24 @@ public class LevelTests
     }
 
     [Fact]
+    public void GameOverOffersRetryAndTheNextLevelForCoins()
+    {
+        PlayLevel(2);
+        Miss(); Miss(); Miss();
+        TestHost.Run("click UICanvas/GetTries/Close", "click UICanvas/GameOver/Retry", "wait 2.5");
+        Assert.Equal(3, Gm.playertries);
+        Assert.NotNull(Gm.InputController.SelectedKancha);
+
+        Miss(); Miss(); Miss();
+        PlayFabManager.Stats.coins = 30;
+        TestHost.Run("click UICanvas/GetTries/Close", "click UICanvas/GameOver/UnlockNext", "click UICanvas/Alert/yes", "click UICanvas/Alert/ok");
+        Assert.Equal(5, PlayFabManager.Stats.coins);
+        Assert.Equal(3, PlayFabManager.Stats.level.Stages.Count);
+        Assert.False(Shown("UICanvas/GameOver"));
+        Assert.True(Shown("UICanvas/Stages"));
+    }
+
+    [Fact]
     public void ABombEndsTheGameAfterTheFlashAndTheShake()
     {
         PlayLevel(5);
