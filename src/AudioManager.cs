@@ -47,9 +47,8 @@ public class AudioManager : SingletoneBehaviour<AudioManager>
     /// <summary>
     /// The first AudioManager stays across scene loads; a later one destroys itself.
     /// </summary>
-    protected override void Awake()
+    private void Awake()
     {
-        base.Awake();
         if (Instance != this)
         {
             Destroy(gameObject);
