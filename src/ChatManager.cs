@@ -233,8 +233,8 @@ public class ChatManager : MonoBehaviour, IChatClientListener
         {
             MultiplayerLoginSystem.Instance.FbLogin();
         }
-        // Accepting one invite sends a decline for every other pending invite. The stack itself is
-        // left unchanged.
+        // Accepting one invite sends a decline for every other pending invite and empties the
+        // stack, so a declined invite is not shown again.
         if (Invites.Count > 0)
         {
             action = false;
@@ -251,6 +251,7 @@ public class ChatManager : MonoBehaviour, IChatClientListener
                 var Message = JsonConvert.SerializeObject(GameMessage);
                 SendPrivateMessage(item.sender, Message);
             }
+            Invites.Clear();
         }
     }
 

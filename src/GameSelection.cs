@@ -54,11 +54,17 @@ public class GameSelection : MonoBehaviour
         {
             MultiplayerLoginSystem.Instance.GetFriendList();
         }
-        UnitySingletonPersistent<EventManager>.Instance.OnFbLoginSuccess.AddListener(() => MultiplayerLoginSystem.Instance.GetFriendList());
+        // A method of this screen, so a closed screen's listener is skipped as Unity skips listeners
+        // of destroyed objects, and the friends are not asked (and listed) once per earlier visit.
+        UnitySingletonPersistent<EventManager>.Instance.OnFbLoginSuccess.AddListener(FbLoginSucceeded);
 
 
         #endregion
 
+    }
+    void FbLoginSucceeded()
+    {
+        MultiplayerLoginSystem.Instance.GetFriendList();
     }
     void ChallengeAccepted(Player_Struct player)
     {
