@@ -30,7 +30,7 @@ public static partial class Scenes
         selection.InviteTab = FriendTab("InviteTab", "Invite");
         selection.ChallengeTab = FriendTab("ChallengeTab", "Challenge");
 
-        BuildInvitationPanels(canvas);
+        BuildInvitationPanels(canvas, selection, selection);
     }
 
     /// <summary>A friend's tab: the name as child 0, the picture, and the button that sends.</summary>

@@ -133,7 +133,6 @@ public static partial class Scenes
         gm.coins_panel = Ui("CoinsPanel", canvas, false);
 
         BuildInventory(canvas, ui, input, gm);
-        BuildInvitationPanels(canvas);
     }
 
     /// <summary>
@@ -195,26 +194,22 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The chat's invitation and decline panels, found by name under "UICanvas" in every scene: the
-    /// box is child 0, its message Text child 1.
+    /// The chat's invitation and decline panels, found by name under "UICanvas": the box is child
+    /// 0, its message Text child 1. Their buttons call the scene's own AcceptInvite, DeclineInvite
+    /// and DeclineOk_Click.
     /// </summary>
-    public static void BuildInvitationPanels(Transform uiCanvas)
+    public static void BuildInvitationPanels(Transform uiCanvas, Component invites, Component declineOk)
     {
         GameObject invite = Ui("InviatationPanel", uiCanvas, false);
         Transform box = Ui("Box", invite.transform).transform;
         Label("Title", box, "Invitation");
         Label("Message", box);
-        Button("Accept", box, ChatManagerTarget(), "InviteAccepted");
-        Button("Decline", box, ChatManagerTarget(), "DeclineInvitation");
+        Button("Accept", box, invites, "AcceptInvite");
+        Button("Decline", box, invites, "DeclineInvite");
         GameObject decline = Ui("InviatationDeclinePanel", uiCanvas, false);
         Transform declineBox = Ui("Box", decline.transform).transform;
         Label("Title", declineBox, "Declined");
         Label("Message", declineBox);
-        Button("Ok", declineBox, ChatManagerTarget(), "DeclineOkAction");
-    }
-
-    static Component ChatManagerTarget()
-    {
-        return ChatManager.Instance;
+        Button("Ok", declineBox, declineOk, "DeclineOk_Click");
     }
 }

@@ -64,6 +64,7 @@ public static partial class Scenes
         network.P2Name = match.P2Name;
         network.profilePicP1 = Picture("P1Pic", hud.transform);
         network.profilePicP2 = Picture("P2Pic", hud.transform);
+        BuildInvitationPanels(canvas, match, gm.Uievent);
         network.Kanchay = new GameObject[8];
         network.Kanchay[0] = spawner.playerKancha;
         for (int i = 1; i < 8; i++) network.Kanchay[i] = spawner.kanchay[i - 1];
