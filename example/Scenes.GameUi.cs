@@ -143,10 +143,27 @@ public static partial class Scenes
     {
         ShopDetails shop = BuildShop(canvas);
         GameObject shopPanel = shop.gameObject;
+        // The inventory's and the grounds' purchase requests go to the shop while it is closed, so
+        // its alert and confirmation sit on the canvas, above every panel.
+        shop.alert_panel.name = "ShopAlert";
+        shop.alert_panel.transform.SetParent(canvas, false);
+        shop.confirmation_panel.name = "ShopConfirmation";
+        shop.confirmation_panel.transform.SetParent(canvas, false);
+        // The shop's coin label is refreshed with the game's own after a purchase.
+        gm.coins = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(gm.coins, shopPanel.transform.Find("Coins").GetComponent<Text>()));
 
         ui.inventory = Ui("Inventory", canvas, false);
         Transform bg = Ui("_bg", ui.inventory.transform).transform;
         Button("coins", bg).Shows(gm.coins_panel);
+        // The coins panel it opens: the coin packs, the ad removal and its restore, free coins.
+        Transform cp = gm.coins_panel.transform;
+        Button("Pack100", cp, ui, "buy_pack1");
+        Button("Pack250", cp, ui, "buy_pack2");
+        Button("FreeCoins", cp, ui, "ShowRewardedVedio");
+        var restore = gm.coins_panel.AddComponent<RestorePurchase>();
+        restore.removeAd = Button("RemoveAds", cp, ui, "remove_Ads").Also(restore, "restorePurchse");
+        restore.restoreAd = Button("Restore", cp, ui, "RestorePurchase").Also(restore, "restorePurchse");
+        Button("Close", cp).Shows(gm.coins_panel, false);
         Button("Shop", ui.inventory.transform).Shows(shopPanel);
         Button("Close", ui.inventory.transform, ui, "powerup_close_hud").Shows(ui.inventory, false);
         var inventory = ui.inventory.AddComponent<LoadInventory>();

@@ -58,12 +58,13 @@ public static partial class Scenes
         shop.rocky = Texture("rocky");
         shop.sandy = Texture("sandy");
 
-        shop.bouncyPrice = 100; shop.boucyFeature = "Rubber striker: bounces off walls and marbles.";
-        shop.metalPrice = 150; shop.metalFeature = "Heavy striker: five times the mass, knocks marbles far.";
-        shop.jumpyPrice = 120; shop.jumpyFeature = "Jumps over the props in its way.";
-        shop.bomberrangPrice = 200; shop.bomberrangFeature = "Comes back like a boomerang after a miss.";
-        shop.speedyPrice = 180; shop.speedyFeature = "No friction: rolls further and faster.";
-        shop.magicPrice = 250; shop.magicFeature = "Magic striker: guides itself towards the target.";
+        // A recharge costs half the price, and the inventory's recharge labels say 25 coins.
+        shop.bouncyPrice = 50; shop.boucyFeature = "Rubber striker: bounces off walls and marbles.";
+        shop.metalPrice = 50; shop.metalFeature = "Heavy striker: five times the mass, knocks marbles far.";
+        shop.jumpyPrice = 50; shop.jumpyFeature = "Jumps over the props in its way.";
+        shop.bomberrangPrice = 50; shop.bomberrangFeature = "Comes back like a boomerang after a miss.";
+        shop.speedyPrice = 50; shop.speedyFeature = "No friction: rolls further and faster.";
+        shop.magicPrice = 50; shop.magicFeature = "Magic striker: guides itself towards the target.";
         shop.dryPrice = 0; shop.dryfeature = "Default ground: dry soil.";
         shop.wetPrice = 100; shop.wetFeatures = "Wet soil: marbles slide further.";
         shop.greenyPrice = 150; shop.greenyFeature = "Grass: marbles slow down quickly.";

@@ -17,12 +17,12 @@ public class RestorePurchase : MonoBehaviour
         // keeps the buy button enabled.
         if(PlayFabManager.Stats.removeAds==1)
         {
-            restoreAd.interactable = true;
+            restoreAd.interactable = false;
             removeAd.interactable = false;
         }
         else
         {
-            restoreAd.interactable = false;
+            restoreAd.interactable = true;
             removeAd.interactable = true;
         }
     }

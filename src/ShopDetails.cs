@@ -361,7 +361,7 @@ public class ShopDetails : MonoBehaviour {
 			grounds_purchase.interactable=false;
 			grounds_purchase.transform.Find("Text").GetComponent<Text>().text="Purchased";
 		}
-		if(PlayerPrefs.GetInt("RockySoil")==1)
+		if(PlayFabManager.Stats.rocky==1)
 		{
 			status_ground.text="Unlocked";
 			grounds_purchase.interactable=false;
@@ -564,7 +564,7 @@ public class ShopDetails : MonoBehaviour {
 	}
 	void selectRockyGround()
 	{
-		if(!PlayerPrefs.HasKey("RockySoil"))
+		if(PlayFabManager.Stats.rocky==0)
 		{
 			bool coinsAvailable = checkAvailableCoins (rockyPrice);
 			if (coinsAvailable) {
