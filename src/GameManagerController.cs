@@ -1188,7 +1188,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     {
         if (Kanchayspawner.kanchaypool.playerKanchay.Count > 0)
         {
-            if (Kanchayspawner.kanchaypool.playerKanchay[0].name != "metal")
+            if (Kanchayspawner.kanchaypool.playerKanchay[0].transform.GetChild(1).name != "metal")
             {
                 Rigidbody rigidbody = Kanchayspawner.kanchaypool.playerKanchay[0].transform.GetChild(1).GetComponent<Rigidbody>();
                 rigidbody.mass = mass;

@@ -247,6 +247,12 @@ public class ShopTests
             Assert.Equal(g.patches, hole.transform.Find("patches").gameObject.activeSelf);
             Assert.Equal(g.mass, TestHost.Find<Rigidbody>("defaultkancha").mass);
         }
+
+        // The metal striker keeps its own mass on any ground.
+        TestHost.Find("defaultkancha").name = "metal";
+        TestHost.Find<Rigidbody>("metal").mass = 10f;
+        TestHost.Run("click UICanvas/Hud/Grounds", "click UICanvas/Grounds/hlg/SandySoil/button");
+        Assert.Equal(10f, TestHost.Find<Rigidbody>("metal").mass);
     }
 
     [Fact]
