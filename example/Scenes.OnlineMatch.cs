@@ -52,7 +52,7 @@ public static partial class Scenes
         match.MatchWinImage = Picture("Win", finish.transform, false).gameObject;
         match.MatchLoseImage = Picture("Lose", finish.transform, false).gameObject;
         match.DhoolMatchWin = Ui("Dhool", finish.transform, false);
-        match.RematchBtn = Button("Rematch", finish.transform, match, "Rematch");
+        match.RematchBtn = Button("Rematch", finish.transform, match, "ReMatch");
         Button("Home", finish.transform, gm.Uievent, "LoadScene");
 
         GameObject networkObject = Obj("PhotonNetworkManager");

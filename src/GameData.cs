@@ -40,7 +40,7 @@ public class GameData
             input.Write(ballState.rotation.w);
         }
         input.Close();
-        byte[] result = stream.GetBuffer();
+        byte[] result = stream.ToArray();
         stream.Close();
         return result;
     }

@@ -135,6 +135,9 @@ namespace UnityEngine
                 transformValue = replacement;
                 return replacement;
             }
+            // As the editor does, the components a [RequireComponent] names are added first.
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             AttachQuiet(c);
             EngineHost.ComponentAdded(c);
