@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -23,10 +25,12 @@ public class PhotonNetworkController : BroadcasterAndReciever
         DontDestroyOnLoad(gameObject);
     }
 
+    /// <summary>
+    /// Connects at launch, so the lobby is reached before a match or a friend's room is asked for.
+    /// </summary>
     protected override void Start()
     {
         base.Start();
-        // Connected from the start: the friend invitations create their room straight away.
         ConnectToPhoton();
     }
 
@@ -35,57 +39,112 @@ public class PhotonNetworkController : BroadcasterAndReciever
         PhotonNetwork.ConnectUsingSettings(GameVersion);
     }
 
+    /// <summary>
+    /// A random match: any open room; when there is none, OnPhotonRandomJoinFailed makes one.
+    /// </summary>
     public void JoinOrCreateRoom()
     {
+        PhotonNetwork.JoinRandomRoom();
     }
 
     public void JoinRoom(string roomName)
     {
+        RoomName = roomName;
         PhotonNetwork.JoinRoom(roomName);
     }
 
+    /// <summary>
+    /// A room for an invited or challenged friend. Its name is set here at once, since InviteFriend
+    /// reads it right after; random players do not see it.
+    /// </summary>
     public void CreateRoom()
     {
-        // The name is set at once: InviteFriend reads it right after this call.
-        RoomName = System.Guid.NewGuid().ToString();
-        PhotonNetwork.CreateRoom(RoomName, new RoomOptions { MaxPlayers = MaxPlayersPerRoom }, null);
+        RoomName = Guid.NewGuid().ToString();
+        PhotonNetwork.CreateRoom(RoomName, new RoomOptions { MaxPlayers = MaxPlayersPerRoom, IsVisible = false }, TypedLobby.Default);
     }
 
+    /// <summary>
+    /// Asks which Facebook friends are online; OnUpdatedFriendList answers.
+    /// </summary>
     public void UpdateFriendsStatus()
     {
-        EventSys.OnOnlineFriendsStatusUpdated.Invoke();
+        PhotonNetwork.FindFriends(MultiplayerLoginSystem.Instance.FriendList.Select(friend => friend.Id).ToArray());
     }
 
     public static void Disconnect()
     {
+        PhotonNetwork.Disconnect();
     }
 
-    void OnCreatedRoom()
+    #region Photon Callbacks
+    void OnPhotonRandomJoinFailed(object[] codeAndMsg)
     {
-        // The friend is sent the room only once it exists.
-        if (InviteFriend.IsChellanging)
-        {
-            InviteFriend.IsChellanging = false;
-            ChatManager.Instance.SendPrivateMessage(InviteFriend.mgd.RecieverId, JsonConvert.SerializeObject(InviteFriend.mgd));
-        }
-        else if (InviteFriend.IsInviting)
-        {
-            InviteFriend.IsInviting = false;
-            MultiplayerGameData invite = new MultiplayerGameData
-            {
-                RoomName = RoomName,
-                GameType = Singleton.Gamemode.ToString(),
-                Ack = true,
-                sender = MultiplayerLoginSystem.Instance.FbId,
-                RecieverId = InviteFriend.tempId,
-                Name = MultiplayerLoginSystem.Instance.DisplayName
-            };
-            ChatManager.Instance.SendPrivateMessage(InviteFriend.tempId, JsonConvert.SerializeObject(invite));
-        }
+        PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = MaxPlayersPerRoom }, TypedLobby.Default);
     }
 
     void OnJoinedRoom()
     {
-        Debug.Log("Joined room " + PhotonNetwork.room.Name);
+        RoomName = PhotonNetwork.room.Name;
+        if (PhotonNetwork.room.PlayerCount >= MaxPlayersPerRoom)
+        {
+            EventSys.OnRoomReady.Invoke();
+        }
+        else if (InviteFriend.IsInviting || InviteFriend.IsChellanging)
+        {
+            // The room exists now, so the friend is told its name.
+            SendInvitation();
+            EventSys.OnWaitingForPlayerToJoinRoom.Invoke();
+        }
+        else
+        {
+            EventSys.OnPhotonPlayerConnected.Invoke();
+        }
+    }
+
+    void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
+    {
+        if (PhotonNetwork.room.PlayerCount >= MaxPlayersPerRoom)
+        {
+            EventSys.OnRoomReady.Invoke();
+            // Only the master spawns the marbles for both; our name goes to the opponent with them.
+            if (PhotonNetwork.isMasterClient)
+            {
+                EventSys.OnLoadKanchay.Invoke(OnlineServices.DisplayName);
+            }
+        }
+    }
+
+    void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
+    {
+        EventSys.OnPlayerDisconnected.Invoke(false);
+    }
+
+    void OnUpdatedFriendList()
+    {
+        EventSys.OnOnlineFriendsStatusUpdated.Invoke();
+    }
+    #endregion
+
+    /// <summary>
+    /// The challenge InviteFriend built, or an invitation to the friend it kept in tempId.
+    /// </summary>
+    void SendInvitation()
+    {
+        MultiplayerGameData message = InviteFriend.mgd;
+        if (InviteFriend.IsInviting)
+        {
+            message = new MultiplayerGameData
+            {
+                RoomName = RoomName,
+                GameType = Singleton.Gamemode.ToString(),
+                Name = MultiplayerLoginSystem.Instance.DisplayName,
+                RecieverId = InviteFriend.tempId,
+                Ack = true,
+                sender = MultiplayerLoginSystem.Instance.FbId
+            };
+        }
+        InviteFriend.IsInviting = false;
+        InviteFriend.IsChellanging = false;
+        ChatManager.Instance.SendPrivateMessage(message.RecieverId, JsonConvert.SerializeObject(message));
     }
 }
