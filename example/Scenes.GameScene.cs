@@ -117,6 +117,7 @@ public static partial class Scenes
         gm.hand.AddComponent<Animator>();
         GameObject effects = Obj("Effects");
         gm.radar_effect = Obj("radar_effect", effects.transform, false);
+        gm.radar_effect.AddComponent<RoateObject>();
         gm.strikeEffect = Obj("strikeEffect", effects.transform, false);
         gm.pow_effect = Obj("pow_effect", effects.transform, false);
         gm.magic_effect_hit = Obj("magic_effect_hit", effects.transform, false);
@@ -131,6 +132,11 @@ public static partial class Scenes
         gm.foul = Obj("foul", effects.transform, false);
         gm.score_up = Many(3, i => Obj("score_up" + i, effects.transform, false));
         gm.scoreCountEffect = effects.AddComponent<ScoreCountEffect>();
+
+        // The generic object pool (no level takes from it yet) and the power-up striker pool.
+        var pools = Obj("ObjectPoolsManager").AddComponent<ObjectPoolsManager>();
+        pools.PoolConfigs.Add(new PoolContainer { Prefab = Prefab("PooledObject", go => go.AddComponent<PooledObjectImplimentation>()), PrePopulateNumber = 3 });
+        levelObject.AddComponent<PowerUpPool>();
 
         BuildGameUi(gm, input, level);
         BuildOnlineMatch(gm, spawner);
@@ -154,6 +160,8 @@ public static partial class Scenes
             body.AddComponent<PhotonView>();
             body.AddComponent<EnemyKanchay>();
             if (tag == "goldenkancha") body.AddComponent<GoldenKancha>().Score = 50;
+            // The shadow keeps its place under the body without rolling with it.
+            root.transform.Find("shadow").gameObject.AddComponent<FixRotation>().Kancha = body.transform;
         });
     }
 
@@ -190,6 +198,8 @@ public static partial class Scenes
             power.maxfriction_mat = new PhysicMaterial("maxFriction");
             power.rubber_mat = new PhysicMaterial("rubber");
             body.AddComponent<MultiplayerController>();
+            body.AddComponent<SqueezBall>().scale = new Vector3(1.1f, 0.9f, 1.1f);
+            root.transform.Find("shadow").gameObject.AddComponent<FixRotation>().Kancha = body.transform;
         });
     }
 

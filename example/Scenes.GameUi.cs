@@ -64,6 +64,9 @@ public static partial class Scenes
         gm.Scrollview = stages.scrollview;
         GameObject levelMarker = Ui("0", map.transform);
         Label("LevelNumber", levelMarker.transform).gameObject.AddComponent<UpdateLevelMap>();
+        var lastPosition = map.AddComponent<SetScrollLastPosition>();
+        lastPosition.scrollview = stages.Parent.gameObject;
+        stages.scrollview.onValueChanged.AddPersistentListener(lastPosition, "OnValueChanged");
 
         // The first-play tutorial.
         var tutor = Obj("Tutor", canvas).AddComponent<TutorController>();
@@ -73,6 +76,12 @@ public static partial class Scenes
         tutor.handanimation = Prefab("handAnimation");
         tutor.tutorial_slides = Ui("TutorialSlides", canvas, false);
         Button("Close", tutor.tutorial_slides.transform).Shows(tutor.tutorial_slides, false);
+        // The slides fade away over 20 s; a hand on them goes up and back as a swipe hint.
+        var fade = tutor.tutorial_slides.AddComponent<FadeIn_Effect>();
+        fade._Tutor = tutor.tutorial_slides.AddComponent<CanvasGroup>();
+        var swipeHint = Picture("Hand", tutor.tutorial_slides.transform).gameObject.AddComponent<PingPong>();
+        swipeHint.pointB = new Vector3(0, 150, 0);
+        swipeHint.maxSpeed = 1f;
         tutor.kanchayinfo_panel = Ui("KanchaInfo", canvas, false);
         Label("info", tutor.kanchayinfo_panel.transform, "Hit the target marble with your striker, then pot the striker.");
         Button("Play", tutor.kanchayinfo_panel.transform, ui, "play_startLevel").Shows(tutor.kanchayinfo_panel, false);
@@ -119,6 +128,8 @@ public static partial class Scenes
         Button("GetTries", gm.getTries_panel.transform, ui, "GetTries");
         Button("Watch", gm.getTries_panel.transform, ui, "ShowRewardedVedio");
         ui.gameover_panel = Ui("GameOver", canvas, false);
+        Text reward = Label("Score", ui.gameover_panel.transform);
+        reward.gameObject.AddComponent<UpdateReward>().score = reward;
         Button("Close", gm.getTries_panel.transform, ui, "close_getTriesPanel").Shows(gm.getTries_panel, false).Shows(ui.gameover_panel);
         Button("Retry", ui.gameover_panel.transform, ui, "retry_GameOver").Shows(ui.gameover_panel, false);
         ui.GameOver_UseCoinsToUnlockNext = Button("UnlockNext", ui.gameover_panel.transform, ui, "unlockNextLevelUsingCoins").gameObject;

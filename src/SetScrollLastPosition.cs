@@ -14,8 +14,7 @@ public class SetScrollLastPosition : MonoBehaviour {
       
         if (PlayerPrefs.HasKey("MapPosx") && PlayerPrefs.HasKey("MapPosy"))
         {
-            // Lastpos lives only in memory, so a fresh object restores the default zero vector
-            // even when the saved keys exist.
+            Lastpos = new Vector2(PlayerPrefs.GetFloat("MapPosx"), PlayerPrefs.GetFloat("MapPosy"));
             scrollview.transform.localPosition = Lastpos;
         }
     }

@@ -107,8 +107,16 @@ namespace UnityEngine.UI
 
     public class ScrollRect : Behaviour
     {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        Vector2 position;
         public RectTransform content { get; set; }
-        public Vector2 normalizedPosition { get; set; }
+        /// <summary>Raised when the scroll position changes (the content is not moved here).</summary>
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public Vector2 normalizedPosition
+        {
+            get => position;
+            set { if (position == value) return; position = value; onValueChanged.Invoke(value); }
+        }
         public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition = new Vector2(value, normalizedPosition.y); }
         public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition = new Vector2(normalizedPosition.x, value); }
     }
