@@ -45,5 +45,6 @@ public static class Program
         GoogleMobileAds.Api.AdsHost.Reset();
         AppStore.Store.Reset();
         Application.OpenedUrls.Clear();
+        Application.QuitRequested = false;
     }
 }

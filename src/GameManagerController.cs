@@ -823,6 +823,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     {
         SingletoneBehaviour<AudioManager>.Instance.PlayOnShot(SingletoneBehaviour<AudioManager>.Instance.damageSound);
         this.Damage.SetActive(true);
+        this.Damage.GetComponent<PlayerMissedEffect>().damaged = true;
     }
 
 

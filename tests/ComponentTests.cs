@@ -199,15 +199,18 @@ public class ComponentTests
         EngineHost.Run(1f);
         Assert.Equal((y + 30f) % 360f, radar.localEulerAngles.y, 1);
 
-        // A miss sends the marker back and flashes the miss sprite, which then fades.
-        EventManager.Instance.OnBallMissed.Invoke();
-        Assert.Equal(Vector3.zero, marker.position);
+        // A miss sends the marker back and flashes the miss sprite, which then fades; every miss.
         GameManagerController gm = GameManagerController.Instance;
-        EngineHost.Step();
         var flash = gm.Damage.GetComponent<SpriteRenderer>();
-        Assert.InRange(flash.color.a, 0.85f, 0.95f);
-        EngineHost.Run(1f);
-        Assert.True(flash.color.a < 0.05f);
+        for (int miss = 0; miss < 2; miss++)
+        {
+            EventManager.Instance.OnBallMissed.Invoke();
+            Assert.Equal(Vector3.zero, marker.position);
+            EngineHost.Step();
+            Assert.Equal(gm.Damage.GetComponent<PlayerMissedEffect>().flashColour, flash.color);
+            EngineHost.Run(1f);
+            Assert.True(flash.color.a < 0.05f);
+        }
 
         // The pot ring keeps replaying.
         gm.holePotEffect(gm.CurrentHole, true);

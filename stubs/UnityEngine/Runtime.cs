@@ -62,7 +62,8 @@ namespace UnityEngine
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>Host: the URLs the game asked to open.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static bool QuitRequested { get; private set; }
+        /// <summary>Host: set by Quit; the host clears it for a fresh start.</summary>
+        public static bool QuitRequested { get; set; }
 
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL: " + url); }
         public static void Quit() { QuitRequested = true; Debug.Log("Application.Quit"); }
