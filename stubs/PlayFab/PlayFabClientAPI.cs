@@ -1,14 +1,18 @@
 // A plain stand-in for the PlayFab SDK (in-memory server), written for this project.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using PlayFab.ClientModels;
+using UnityEngine;
 
 namespace PlayFab
 {
     /// <summary>
-    /// The client calls the game makes. Each answers at once: the result callback with what the
-    /// in-memory server (PlayFabServer) holds, or the error callback when the call is invalid
-    /// (not logged in, a required field missing, an unknown account).
+    /// The client calls the game makes. The server does the work at the call and logs a line; the
+    /// answer comes in the frame loop (the end of the current frame, or the next one), as the SDK's
+    /// web requests answer: the result callback with what the in-memory server (PlayFabServer)
+    /// holds, or the error callback when the call is invalid (not logged in, a required field
+    /// missing, an unknown account).
     /// </summary>
     public static class PlayFabClientAPI
     {
@@ -19,6 +23,7 @@ namespace PlayFab
             LoginResult result = null;
             PlayFabError error = request == null ? NoRequest()
                 : PlayFabServer.Login(LoginIdentityProvider.Custom, request.CustomId, request.CreateAccount, out result);
+            Log("LoginWithCustomID", error, () => request.CustomId + " -> " + LoginText(result));
             Answer(result, error, resultCallback, errorCallback);
         }
 
@@ -28,6 +33,7 @@ namespace PlayFab
             LoginResult result = null;
             PlayFabError error = request == null ? NoRequest()
                 : PlayFabServer.Login(LoginIdentityProvider.GameCenter, request.PlayerId, request.CreateAccount, out result);
+            Log("LoginWithGameCenter", error, () => request.PlayerId + " -> " + LoginText(result));
             Answer(result, error, resultCallback, errorCallback);
         }
 
@@ -41,6 +47,7 @@ namespace PlayFab
             {
                 PhotonCustomAuthenticationToken = PlayFabServer.Current.PlayFabId + ":" + request.PhotonApplicationId
             };
+            Log("GetPhotonAuthenticationToken", error, () => result.PhotonCustomAuthenticationToken);
             Answer(result, error, resultCallback, errorCallback);
         }
 
@@ -57,6 +64,8 @@ namespace PlayFab
                 foreach (StatisticUpdate update in request.Statistics)
                     PlayFabServer.PostStatistic(PlayFabServer.Current, update.StatisticName, update.Value);
             }
+            Log("UpdatePlayerStatistics", error, () => PlayFabServer.Current.PlayFabId + " "
+                + string.Join(", ", request.Statistics.ConvertAll(u => u.StatisticName + "=" + u.Value)));
             Answer(error == null ? new UpdatePlayerStatisticsResult() : null, error, resultCallback, errorCallback);
         }
 
@@ -101,6 +110,8 @@ namespace PlayFab
                 // A board nobody has posted to comes back without a list.
                 if (ranked.Count == 0) result.Leaderboard = null;
             }
+            Log("GetLeaderboard", error, () => request.StatisticName + ": " + (result.Leaderboard == null ? "no list"
+                : string.Join(", ", result.Leaderboard.ConvertAll(e => e.Position + " " + e.DisplayName + " " + e.StatValue))));
             Answer(result, error, resultCallback, errorCallback);
         }
 
@@ -112,6 +123,8 @@ namespace PlayFab
                 error = new PlayFabError("InvalidParams", "Data is required.");
             if (error == null)
                 PlayFabServer.WriteData(PlayFabServer.Current, request.Data);
+            Log("UpdateUserData", error, () => PlayFabServer.Current.PlayFabId + " "
+                + string.Join(", ", request.Data.Select(d => d.Key + "=" + d.Value)));
             Answer(error == null ? new UpdateUserDataResult() : null, error, resultCallback, errorCallback);
         }
 
@@ -139,6 +152,7 @@ namespace PlayFab
                     }
                 }
             }
+            Log("GetUserData", error, () => account.PlayFabId + ": " + result.Data.Count + " keys");
             Answer(result, error, resultCallback, errorCallback);
         }
 
@@ -150,6 +164,7 @@ namespace PlayFab
                 error = new PlayFabError("InvalidParams", "DisplayName must be 3 to 25 characters.");
             if (error == null)
                 PlayFabServer.Current.DisplayName = request.DisplayName;
+            Log("UpdateUserTitleDisplayName", error, () => PlayFabServer.Current.PlayFabId + " " + request.DisplayName);
             Answer(error == null ? new UpdateUserTitleDisplayNameResult() : null, error, resultCallback, errorCallback);
         }
 
@@ -166,16 +181,30 @@ namespace PlayFab
             return new PlayFabError("InvalidParams", "The request is required.");
         }
 
+        static string LoginText(LoginResult result)
+        {
+            return result.PlayFabId + (result.NewlyCreated ? " (new account)" : " (existing account)");
+        }
+
+        // One line per call, as the call is made: what it did, or the error's name.
+        static void Log(string call, PlayFabError error, Func<string> done)
+        {
+            Debug.Log("PlayFab " + call + " " + (error != null ? "failed: " + error.ErrorDetails.Keys.First() : done()));
+        }
+
         static void Answer<TResult>(TResult result, PlayFabError error, Action<TResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            if (error != null)
+            PlayFabServer.Enqueue(() =>
             {
-                if (errorCallback != null) errorCallback(error);
-            }
-            else if (resultCallback != null)
-            {
-                resultCallback(result);
-            }
+                if (error != null)
+                {
+                    if (errorCallback != null) errorCallback(error);
+                }
+                else if (resultCallback != null)
+                {
+                    resultCallback(result);
+                }
+            });
         }
     }
 }

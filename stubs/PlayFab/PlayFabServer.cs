@@ -1,7 +1,9 @@
 // A plain stand-in for the PlayFab SDK (in-memory server), written for this project.
 // Not part of the real SDK: the server's state, and the host API that tests and the example use.
+using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
+using UnityEngine;
 
 namespace PlayFab
 {
@@ -29,12 +31,14 @@ namespace PlayFab
         static Account current;
         static string nextLoginFailure;
         static long postCount;
+        static readonly Queue<Action> answers = new Queue<Action>();
 
         // ---------------- host API ----------------
 
-        /// <summary>Forgets every account, logs out and clears a pending login failure.</summary>
+        /// <summary>Forgets every account and unsent answer, logs out and clears a pending login failure.</summary>
         public static void Reset()
         {
+            answers.Clear();
             accounts.Clear();
             byCustomId.Clear();
             byGameCenterId.Clear();
@@ -189,6 +193,33 @@ namespace PlayFab
             current = account;
             result = new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
             return null;
+        }
+
+        /// <summary>Runs the answer in the frame loop (EngineHost.FrameHooks), after the frame's Starts
+        /// and Updates; an exception thrown by the game's callback is logged, as Unity does.</summary>
+        internal static void Enqueue(Action answer)
+        {
+            answers.Enqueue(answer);
+            EngineHost.FrameHooks -= Tick;
+            EngineHost.FrameHooks += Tick;
+        }
+
+        static void Tick()
+        {
+            // Answers queued by these callbacks wait for the next frame.
+            int count = answers.Count;
+            for (int i = 0; i < count && answers.Count > 0; i++)
+            {
+                Action answer = answers.Dequeue();
+                try
+                {
+                    answer();
+                }
+                catch (Exception e)
+                {
+                    EngineHost.LogException(e);
+                }
+            }
         }
 
         internal static void PostStatistic(Account account, string statisticName, int value)
