@@ -388,7 +388,7 @@ public class OnlineServicesManager : BroadcasterAndRecieverSingletonPersistent<O
     }
 
     /// <summary>
-    /// A null name is skipped. Both the result and the error are ignored.
+    /// A null name is skipped. A stored name becomes DisplayName; an error is ignored.
     /// </summary>
     void UpdatePlayerDisplayName(string name)
     {
@@ -402,6 +402,7 @@ public class OnlineServicesManager : BroadcasterAndRecieverSingletonPersistent<O
             PlayFabClientAPI.UpdateUserTitleDisplayName(request,
                 result =>
                 {
+                    _displayName = name;
                 },
                 error =>
                 {

@@ -101,6 +101,7 @@ public class OnlineServicesTests
         Assert.Equal(300, PlayFabManager.Stats.coins);
         Assert.Equal(PlayerPrefs.GetString("gdp"), PlayFabServer.GetUserData(PlayFabServer.FindPlayerByCustomId(Device), "data"));
         Assert.Equal("Jordan", PlayFabServer.GetDisplayName(PlayFabServer.FindPlayerByCustomId(Device)));
+        Assert.Equal("Jordan", OnlineServicesManager.Instance.DisplayName);
     }
 
     [Fact]
