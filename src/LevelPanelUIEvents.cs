@@ -224,6 +224,11 @@ public class LevelPanelUIEvents : BroadcasterAndReciever
             });
         // The incremental loop adds -30 degrees every half second, so the marble keeps spinning.
         Kancha.transform.DOLocalRotate(new Vector3(0, 0, -30), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
+        if (FB.IsLoggedIn)
+        {
+            MultiplayerLoginSystem.Instance.GetProfile();
+            MultiplayerLoginSystem.Instance.GetProfilePicture();
+        }
         UnitySingletonPersistent<EventManager>.Instance.OnUpdatePlayerInfo.AddListener((name,country) =>
         {
             DisplayName.text = name;
@@ -233,12 +238,6 @@ public class LevelPanelUIEvents : BroadcasterAndReciever
         {
             ProfilePic.sprite = profilepic;
         });
-        // Asked after the two listeners above: the profile may answer before the call returns.
-        if (FB.IsLoggedIn)
-        {
-            MultiplayerLoginSystem.Instance.GetProfile();
-            MultiplayerLoginSystem.Instance.GetProfilePicture();
-        }
         // The sound button follows the music flag and the music button follows the sound flag.
         // Keep this pairing in line with AudioManager's toggles.
         if (Singleton.isMusicOn)

@@ -1,7 +1,10 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB and its delegates): a plain stand-in
-// written for this project. Nothing goes over the network. Login and the Graph calls answer at once
-// (the callback runs before the call returns) from the profile that FacebookHost keeps in memory.
+// written for this project. Nothing goes over the network. Login and the Graph calls are answered
+// from the profile that FacebookHost keeps in memory; the callback runs on the next frame, as the
+// SDK's web requests answer later.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -53,7 +56,7 @@ namespace Facebook.Unity
             RequireInit("LogInWithReadPermissions");
             ILoginResult result = FacebookHost.LogIn(permissions);
             if (callback != null)
-                callback(result);
+                Later(() => callback(result));
         }
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
@@ -61,7 +64,7 @@ namespace Facebook.Unity
             RequireInit("LogInWithPublishPermissions");
             ILoginResult result = FacebookHost.LogIn(permissions);
             if (callback != null)
-                callback(result);
+                Later(() => callback(result));
         }
 
         /// <summary>Drops the access token.</summary>
@@ -81,7 +84,7 @@ namespace Facebook.Unity
             RequireInit("API");
             IGraphResult result = FacebookHost.AnswerGraph(query, method);
             if (callback != null)
-                callback(result);
+                Later(() => callback(result));
         }
 
         static void RequireInit(string call)
@@ -94,6 +97,25 @@ namespace Facebook.Unity
         internal static void ResetInit()
         {
             initialized = false;
+            answers.Clear();
+        }
+
+        static readonly Queue<Action> answers = new Queue<Action>();
+
+        static void Later(Action answer)
+        {
+            answers.Enqueue(answer);
+            EngineHost.FrameHooks -= Tick;
+            EngineHost.FrameHooks += Tick;
+        }
+
+        static void Tick()
+        {
+            for (int count = answers.Count; count > 0 && answers.Count > 0; count--)
+            {
+                try { answers.Dequeue()(); }
+                catch (Exception e) { EngineHost.LogException(e); }
+            }
         }
     }
 }
