@@ -109,7 +109,7 @@ public class MultiplayerTests
         Assert.Contains("OnBallMissRpc", Sent());
         Assert.Equal("Tap to Call Kancha for Opponent to Hit.", Info);
 
-        TestHost.Run("move kancha5 2 1 9", "touch 200 900");
+        TestHost.Run("move kancha5 2.5 1 9.5", "touch 250 950");
         Assert.Contains("SelectTargetKancha kancha5", Sent());
         Assert.True(GameManagerController.Instance.InputController.InputDisbaled);
 

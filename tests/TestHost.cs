@@ -15,6 +15,7 @@ public static class TestHost
     {
         Program.ResetServices();
         ResetGameStatics();
+        UnityEngine.Random.InitState(1);
         Debug.Enabled = false;
         Scenes.Register();
     }

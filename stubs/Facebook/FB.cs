@@ -2,7 +2,6 @@
 // written for this project. Nothing goes over the network. Login and the Graph calls are answered
 // from the profile that FacebookHost keeps in memory; the callback runs on the next frame, as the
 // SDK's web requests answer later.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,7 +55,7 @@ namespace Facebook.Unity
             RequireInit("LogInWithReadPermissions");
             ILoginResult result = FacebookHost.LogIn(permissions);
             if (callback != null)
-                Later(() => callback(result));
+                EngineHost.NextFrame(() => callback(result));
         }
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
@@ -64,7 +63,7 @@ namespace Facebook.Unity
             RequireInit("LogInWithPublishPermissions");
             ILoginResult result = FacebookHost.LogIn(permissions);
             if (callback != null)
-                Later(() => callback(result));
+                EngineHost.NextFrame(() => callback(result));
         }
 
         /// <summary>Drops the access token.</summary>
@@ -84,7 +83,7 @@ namespace Facebook.Unity
             RequireInit("API");
             IGraphResult result = FacebookHost.AnswerGraph(query, method);
             if (callback != null)
-                Later(() => callback(result));
+                EngineHost.NextFrame(() => callback(result));
         }
 
         static void RequireInit(string call)
@@ -97,25 +96,6 @@ namespace Facebook.Unity
         internal static void ResetInit()
         {
             initialized = false;
-            answers.Clear();
-        }
-
-        static readonly Queue<Action> answers = new Queue<Action>();
-
-        static void Later(Action answer)
-        {
-            answers.Enqueue(answer);
-            EngineHost.FrameHooks -= Tick;
-            EngineHost.FrameHooks += Tick;
-        }
-
-        static void Tick()
-        {
-            for (int count = answers.Count; count > 0 && answers.Count > 0; count--)
-            {
-                try { answers.Dequeue()(); }
-                catch (Exception e) { EngineHost.LogException(e); }
-            }
         }
     }
 }

@@ -42,13 +42,11 @@ public static class PhotonHost
     static readonly Dictionary<string, string> friendsOnline = new Dictionary<string, string>();
     static readonly List<GameObject> instantiated = new List<GameObject>();
     static readonly HashSet<int> allocatedViewIds = new HashSet<int>();
-    static readonly Queue<Action> pending = new Queue<Action>();
 
     /// <summary>Forgets everything: disconnected, no rooms, players, prefabs, friends, records or
     /// pending callbacks; PhotonNetwork's settings back to their defaults. Call it with EngineHost.Reset().</summary>
     public static void Reset()
     {
-        pending.Clear();
         rooms.Clear();
         prefabs.Clear();
         friendsOnline.Clear();
@@ -197,26 +195,7 @@ public static class PhotonHost
 
     internal static void Enqueue(Action action)
     {
-        pending.Enqueue(action);
-        EngineHost.FrameHooks -= Tick;
-        EngineHost.FrameHooks += Tick;
-    }
-
-    static void Tick()
-    {
-        int count = pending.Count;
-        for (int i = 0; i < count && pending.Count > 0; i++)
-        {
-            Action action = pending.Dequeue();
-            try
-            {
-                action();
-            }
-            catch (Exception e)
-            {
-                EngineHost.LogException(e);
-            }
-        }
+        EngineHost.NextFrame(action);
     }
 
     internal static void RecordRpc(int viewId, string method, PhotonTargets target, object[] args)

@@ -31,14 +31,12 @@ namespace PlayFab
         static Account current;
         static string nextLoginFailure;
         static long postCount;
-        static readonly Queue<Action> answers = new Queue<Action>();
 
         // ---------------- host API ----------------
 
         /// <summary>Forgets every account and unsent answer, logs out and clears a pending login failure.</summary>
         public static void Reset()
         {
-            answers.Clear();
             accounts.Clear();
             byCustomId.Clear();
             byGameCenterId.Clear();
@@ -199,27 +197,7 @@ namespace PlayFab
         /// and Updates; an exception thrown by the game's callback is logged, as Unity does.</summary>
         internal static void Enqueue(Action answer)
         {
-            answers.Enqueue(answer);
-            EngineHost.FrameHooks -= Tick;
-            EngineHost.FrameHooks += Tick;
-        }
-
-        static void Tick()
-        {
-            // Answers queued by these callbacks wait for the next frame.
-            int count = answers.Count;
-            for (int i = 0; i < count && answers.Count > 0; i++)
-            {
-                Action answer = answers.Dequeue();
-                try
-                {
-                    answer();
-                }
-                catch (Exception e)
-                {
-                    EngineHost.LogException(e);
-                }
-            }
+            EngineHost.NextFrame(answer);
         }
 
         internal static void PostStatistic(Account account, string statisticName, int value)

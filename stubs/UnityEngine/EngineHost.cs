@@ -29,6 +29,11 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
         /// <summary>Run once a frame after the coroutines (the tween stand-in hooks in here).</summary>
         public static event Action FrameHooks;
+        static readonly Queue<Action> nextFrame = new Queue<Action>();
+
+        /// <summary>Runs an action in the frame loop, after the Updates and coroutines, where the
+        /// stand-ins answer what would come back over the network; an exception is logged.</summary>
+        public static void NextFrame(Action action) => nextFrame.Enqueue(action);
 
         class InvokeEntry
         {
@@ -43,7 +48,7 @@ namespace UnityEngine
                 go.destroyed = true;
                 foreach (Component c in go.components) c.destroyed = true;
             }
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
+            objects.Clear(); coroutines.Clear(); nextFrame.Clear(); invokes.Clear(); pendingDestroys.Clear();
             Exceptions.Clear(); sceneBuilders.Clear();
             builtObjects = null; pendingScene = null; Frame = 0; FrameHooks = null;
             Time.Reset();
@@ -393,6 +398,11 @@ namespace UnityEngine
                 DestroyNow(pd.target);
             }
 
+            for (int count = nextFrame.Count; count > 0 && nextFrame.Count > 0; count--)
+            {
+                try { nextFrame.Dequeue()(); }
+                catch (Exception e) { LogException(e); }
+            }
             FrameHooks?.Invoke();
             foreach (MonoBehaviour mb in live) if (mb && mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", Array.Empty<object>());
             Input.EndFrame();
