@@ -135,12 +135,14 @@ public class HostCommands
         Button button = go.GetComponent<Button>();
         Rigidbody body = go.GetComponent<Rigidbody>();
         AudioSource audio = go.GetComponent<AudioSource>();
+        Cell cell = go.GetComponent<Cell>();
         output.WriteLine(spec + ": " + state
             + (text != null ? " text=\"" + text.text + "\"" : "")
             + (image != null && image.sprite != null ? " sprite=" + image.sprite.name : "")
             + (button != null ? " interactable=" + button.interactable : "")
             + (body != null ? " name=" + go.name + " mass=" + body.mass + " velocity=" + body.velocity : "")
             + (audio != null ? " clip=" + (audio.clip != null ? audio.clip.name : "none") + " playing=" + audio.isPlaying + " mute=" + audio.mute : "")
+            + (cell != null ? " occupied=" + cell.isOccupied : "")
             + " position=" + go.transform.position);
     }
 

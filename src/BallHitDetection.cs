@@ -160,8 +160,8 @@ public class BallHitDetection : BroadcasterAndReciever
 
     void resetBombPos(GameObject obj)
     {
-        GameManagerController.Instance.Kanchayspawner.setPos(obj,1);
         GameManagerController.Instance.Kanchayspawner.freeCell(obj.GetComponent<Bomb>().cellIndexcount);
+        GameManagerController.Instance.Kanchayspawner.setPos(obj,1);
     }
 
     void panday(GameObject col)

@@ -204,7 +204,12 @@ public class LevelTests
     {
         PlayLevel(5);
         GameObject bomb = Gm.Kanchayspawner.kanchaypool.bombkanchay[0];
+        int left = bomb.GetComponent<Bomb>().cellIndexcount;
         Shot($"contact defaultkancha {bomb.name}");
+        int now = bomb.GetComponent<Bomb>().cellIndexcount;
+        Assert.NotEqual(left, now);
+        Assert.True(Gm.Kanchayspawner._Grid[now].GetComponent<Cell>().isOccupied);
+        Assert.False(Gm.Kanchayspawner._Grid[left].GetComponent<Cell>().isOccupied);
         Assert.True(Shown("Effects/bombFlash"));
         Assert.True(Gm.CameraShake.IsShaking);
         Assert.False(Shown("UICanvas/GetTries"));
