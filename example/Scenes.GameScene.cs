@@ -141,6 +141,7 @@ public static partial class Scenes
 
         BuildGameUi(gm, input, level);
         BuildOnlineMatch(gm, spawner);
+        BuildTutor(gm);
     }
 
     static readonly string[] PropTags = { "box", "wrapper", "cap", "matchStick1", "matchStick2", "rock1", "rock2", "rock3", "stone1", "stone2", "stone3" };

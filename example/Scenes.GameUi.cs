@@ -20,13 +20,12 @@ public static partial class Scenes
         GameObject hud = Ui("Hud", canvas);
         gm.Score = Label("Score", hud.transform, "0");
         hud.AddComponent<UpdateScore>().Score = gm.Score;
-        gm.tutorial = Label("Tutorial", hud.transform);
         Text hudCoins = Label("Coins", hud.transform);
+        hudCoins.gameObject.AddComponent<UpdateCoins>().Coins = hudCoins;
         gm.Playertries = Many(3, i => (GameObject)Picture("Try" + (i + 1), hud.transform).gameObject);
         gm.PowerupHudSlider = Ui("PowerUpHealth", hud.transform, false).AddComponent<Slider>();
         gm.PowerupHudSlider.maxValue = 100;
         Label("Name", gm.PowerupHudSlider.transform);
-        Label("Level", hud.transform).gameObject.AddComponent<UpdateLevel>().level_count = hud.transform.Find("Level").GetComponent<Text>();
         Button("Pause", hud.transform, ui, "pause_btn");
         Button("Inventory", hud.transform, ui, "powerup_show_hud");
 
@@ -68,28 +67,11 @@ public static partial class Scenes
         lastPosition.scrollview = stages.Parent.gameObject;
         stages.scrollview.onValueChanged.AddPersistentListener(lastPosition, "OnValueChanged");
 
-        // The first-play tutorial.
-        var tutor = Obj("Tutor", canvas).AddComponent<TutorController>();
-        gm.tutorcontroller = tutor;
-        tutor.hud = hud;
-        tutor.Stages_panel = map;
-        tutor.handanimation = Prefab("handAnimation");
-        tutor.tutorial_slides = Ui("TutorialSlides", canvas, false);
-        Button("Close", tutor.tutorial_slides.transform).Shows(tutor.tutorial_slides, false);
-        // The slides fade away over 20 s; a hand on them goes up and back as a swipe hint.
-        var fade = tutor.tutorial_slides.AddComponent<FadeIn_Effect>();
-        fade._Tutor = tutor.tutorial_slides.AddComponent<CanvasGroup>();
-        var swipeHint = Picture("Hand", tutor.tutorial_slides.transform).gameObject.AddComponent<PingPong>();
-        swipeHint.pointB = new Vector3(0, 150, 0);
-        swipeHint.maxSpeed = 1f;
-        tutor.kanchayinfo_panel = Ui("KanchaInfo", canvas, false);
-        Label("info", tutor.kanchayinfo_panel.transform, "Hit the target marble with your striker, then pot the striker.");
-        Button("Play", tutor.kanchayinfo_panel.transform, ui, "play_startLevel").Shows(tutor.kanchayinfo_panel, false);
-        gm.TutorialCompleted = Ui("TutorialCompleted", canvas, false);
-        Button("Next", gm.TutorialCompleted.transform, ui, "next_levelCompleted").Shows(gm.TutorialCompleted, false);
-
         // Pause and quit.
         ui.pause_panel = Ui("Pause", canvas, false);
+        // The level is read when the label is enabled, so it sits on a panel shown during a level.
+        Text levelLabel = Label("Level", ui.pause_panel.transform);
+        levelLabel.gameObject.AddComponent<UpdateLevel>().level_count = levelLabel;
         Button("Continue", ui.pause_panel.transform, ui, "continue_btn").Shows(ui.pause_panel, false);
         Button("Restart", ui.pause_panel.transform, ui, "restart_btn").Shows(ui.pause_panel, false);
         Button("Home", ui.pause_panel.transform, ui, "quitToHomeConfirmation", "Do you want to quit to home?");
@@ -125,6 +107,7 @@ public static partial class Scenes
 
         gm.getTries_panel = Ui("GetTries", canvas, false);
         ui.getTries_coins = Label("Coins", gm.getTries_panel.transform);
+        ui.getTries_coins.gameObject.AddComponent<UpdateCoins>().Coins = ui.getTries_coins;
         Button("GetTries", gm.getTries_panel.transform, ui, "GetTries");
         Button("Watch", gm.getTries_panel.transform, ui, "ShowRewardedVedio");
         ui.gameover_panel = Ui("GameOver", canvas, false);
@@ -135,7 +118,7 @@ public static partial class Scenes
         ui.GameOver_UseCoinsToUnlockNext = Button("UnlockNext", ui.gameover_panel.transform, ui, "unlockNextLevelUsingCoins").gameObject;
         Button("Home", ui.gameover_panel.transform, ui, "close_gameOver");
 
-        gm.coins = new[] { hudCoins, ui.getTries_coins, gm.CoinLevelCompleted };
+        gm.coins = new[] { hudCoins, ui.getTries_coins, gm.CoinLevelCompleted, stages.coinsCounter };
         gm.KanchaSelectionPanel = Ui("KanchaSelection", canvas, false);
         gm.Startlevel_Panel = Ui("StartLevel", canvas, false);
         gm.StartLevelPanelCoinsInfo = Label("Coins", gm.Startlevel_Panel.transform);
@@ -144,6 +127,37 @@ public static partial class Scenes
         gm.coins_panel = Ui("CoinsPanel", canvas, false);
 
         BuildInventory(canvas, ui, input, gm);
+    }
+
+    /// <summary>
+    /// The first-play tutorial. Built after the online match's manager: TutorController's Start,
+    /// which hides the hud until the tutorial ends, must run after MultiplayerManager's, which
+    /// shows it outside a match.
+    /// </summary>
+    static void BuildTutor(GameManagerController gm)
+    {
+        Transform canvas = GameObject.Find("UICanvas").transform;
+        UiEvents ui = gm.Uievent;
+        var tutor = Obj("Tutor", canvas).AddComponent<TutorController>();
+        gm.tutorcontroller = tutor;
+        tutor.hud = canvas.Find("Hud").gameObject;
+        tutor.Stages_panel = gm.Stages_panel;
+        // The tutorial's text stays shown while the tutorial hides the hud.
+        gm.tutorial = Label("Tutorial", canvas);
+        tutor.handanimation = Prefab("handAnimation");
+        tutor.tutorial_slides = Ui("TutorialSlides", canvas, false);
+        Button("Close", tutor.tutorial_slides.transform).Shows(tutor.tutorial_slides, false);
+        // The slides fade away over 20 s; a hand on them goes up and back as a swipe hint.
+        var fade = tutor.tutorial_slides.AddComponent<FadeIn_Effect>();
+        fade._Tutor = tutor.tutorial_slides.AddComponent<CanvasGroup>();
+        var swipeHint = Picture("Hand", tutor.tutorial_slides.transform).gameObject.AddComponent<PingPong>();
+        swipeHint.pointB = new Vector3(0, 150, 0);
+        swipeHint.maxSpeed = 1f;
+        tutor.kanchayinfo_panel = Ui("KanchaInfo", canvas, false);
+        Label("info", tutor.kanchayinfo_panel.transform, "Hit the target marble with your striker, then pot the striker.");
+        Button("Play", tutor.kanchayinfo_panel.transform, ui, "play_startLevel").Shows(tutor.kanchayinfo_panel, false);
+        gm.TutorialCompleted = Ui("TutorialCompleted", canvas, false);
+        Button("Next", gm.TutorialCompleted.transform, ui, "next_levelCompleted").Shows(gm.TutorialCompleted, false);
     }
 
     /// <summary>

@@ -94,6 +94,7 @@ public class ComponentTests
         Assert.Equal("soundBtnDisabledImage", SpriteOf("Canvas/Menu/SettingButtons/Sound"));
         Assert.Equal("musicBtnDisabledImage", SpriteOf("Canvas/Menu/SettingButtons/Music"));
         int shots = audio.soundSource.OneShotCount;
+        PlayFabManager.Stats.firstTimePlay = true; // past the tutorial, which hides the hud
         Run("click Canvas/Menu/Setting", "click Canvas/Menu/Play", "wait 1");
         Assert.Equal(shots, audio.soundSource.OneShotCount);
 
@@ -165,7 +166,6 @@ public class ComponentTests
     public void GameLabelsShowLevelScoreRewardAndCountUpOneAFrame()
     {
         ToLevel(1);
-        Assert.Equal("Level 1", Find<Text>("UICanvas/Hud/Level").text);
         var gm = GameManagerController.Instance;
         gm.GameScoring(3);
         Assert.Equal("1", gm.Score.text);

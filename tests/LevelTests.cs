@@ -44,11 +44,15 @@ public class LevelTests
     [Fact]
     public void ATabOnTheMapPlaysItsLevel()
     {
-        PlayLevel(2);
+        OpenMap(2, coins: 40);
+        TestHost.Run("click UICanvas/Stages/Content/2", "wait 2.5");
 
         Assert.Equal(2, LevelManger.instance.levelcount);
         Assert.False(Shown("UICanvas/Stages"));
         Assert.Equal(LevelManger.MarblesFor(2), Gm.Kanchayspawner.kanchayList.Count(k => k.activeSelf));
+        Assert.Equal("40", Text("UICanvas/Hud/Coins"));
+        TestHost.Run("click UICanvas/Hud/Pause");
+        Assert.Equal("Level 2", Text("UICanvas/Pause/Level"));
     }
 
     [Fact]
@@ -59,6 +63,7 @@ public class LevelTests
         Assert.Equal("Level Unlocked Successfully!", Text("UICanvas/Alert/info"));
         Assert.Equal(4, PlayFabManager.Stats.level.Stages.Count);
         Assert.Equal(5, PlayFabManager.Stats.coins);
+        Assert.Equal("5", Text("UICanvas/Stages/Coins"));
 
         TestHost.Run("click UICanvas/Alert/ok", "click UICanvas/Stages/Content/NextLevel(Clone)", "click UICanvas/Alert/yes");
         Assert.Equal("You do not have enough coins to unlock next level", Text("UICanvas/CoinsAlert/info"));

@@ -33,12 +33,14 @@ public class StartTests : IDisposable
     public void ANewPlayerIsShownTheTutorialAndTheNextRunKeepsTheProgress()
     {
         string first = RunStart("wait 3\nshow Canvas/Menu/Coins\nclick Canvas/Menu/FreeCoins\nwait 0.5\n"
-            + "click Canvas/Menu/Play\nwait 1\nshow UICanvas/KanchaInfo\nshow UICanvas/Stages\n");
+            + "click Canvas/Menu/Play\nwait 1\nshow UICanvas/KanchaInfo\nshow UICanvas/Stages\nshow UICanvas/Hud\nshow UICanvas/Tutorial\n");
 
         Assert.Contains("Canvas/Menu/Coins: active text=\"0\"", first);
         Assert.Contains("Scene loaded: GameScene", first);
         Assert.Contains("UICanvas/KanchaInfo: active", first);
         Assert.Contains("UICanvas/Stages: inactive", first);
+        Assert.Contains("UICanvas/Hud: inactive", first);
+        Assert.Contains("UICanvas/Tutorial: active", first);
 
         string second = RunStart("wait 3\nshow Canvas/Menu/Coins\n");
         Assert.Contains("Canvas/Menu/Coins: active text=\"10\"", second);
