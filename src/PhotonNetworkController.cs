@@ -91,9 +91,15 @@ public class PhotonNetworkController : BroadcasterAndReciever
         }
         else if (InviteFriend.IsInviting || InviteFriend.IsChellanging)
         {
-            // The room exists now, so the friend is told its name.
+            // The room exists now, so the friend is told its name. An inviter then waits in the game
+            // scene, as a challenger does (GameSelection.ChallengeAccepted).
+            bool inviting = InviteFriend.IsInviting;
             SendInvitation();
             EventSys.OnWaitingForPlayerToJoinRoom.Invoke();
+            if (inviting)
+            {
+                Singleton.Instance.LoadScene("GameScene");
+            }
         }
         else
         {

@@ -67,6 +67,23 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void AnInvitedFacebookFriendJoiningStartsTheMatchInTheGameScene()
+    {
+        Facebook.Unity.FacebookHost.SetProfile("555", "Alice", "Lahore", ("701", "Bob"));
+        PlayFabManager.Stats.coins = 20;
+        TestHost.Run("click Canvas/Menu/Multiplayer", "click UICanvas/Menu/Facebook", "wait 0.1", "click UICanvas/Menu/Facebook",
+            "click UICanvas/Friends/InvitePanel/Content/InviteTab(Clone)/Invite", "wait 0.5");
+        Assert.Equal("GameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(PhotonNetwork.inRoom);
+
+        TestHost.Run("photon join Bob", "wait 1");
+
+        Assert.False(Match.Loader.activeSelf);
+        Assert.Equal(10, PlayFabManager.Stats.coins);
+        Assert.Equal(Enumerable.Range(1001, 8), PhotonHost.SentRpcs.Where(r => r.Method == "SpawnKanchaForMultiplayer").Select(r => (int)r.Args[1]));
+    }
+
+    [Fact]
     public void AloneInARandomRoomTheTimeoutPanelShowsAfter30Seconds()
     {
         ToRandomMatch();
