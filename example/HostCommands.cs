@@ -88,6 +88,10 @@ public class HostCommands
                 else if (a[0] == "status") ChatHost.DeliverStatusUpdate(a[1], int.Parse(a[2]));
                 else foreach (var m in ChatHost.SentPrivateMessages) output.WriteLine("chat to " + m.Target + ": " + m.Message);
                 break;
+            case "playfab":
+                // Another player's statistic, posted from their own device: its first login makes the account.
+                if (a[0] == "score") PlayFab.PlayFabServer.SetStatistic(PlayFab.PlayFabServer.AddPlayerWithCustomId(a[1], a[1]), a[2], int.Parse(a[3]));
+                break;
             case "fb":
                 if (a[0] == "profile") FacebookHost.SetProfile(a[1], a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null);
                 else if (a[0] == "friend") FacebookHost.AddFriend(a[1], string.Join(" ", a.Skip(2)));
@@ -112,13 +116,16 @@ public class HostCommands
         return go;
     }
 
-    /// <summary>An active object by path or name; "name#n" is the n-th active one of that name.</summary>
+    /// <summary>An active object by path or name; "name#n" is the n-th active one of that name, and
+    /// "name#n/child" a child of it.</summary>
     public static GameObject Find(string spec)
     {
         string[] parts = spec.Split('#');
         if (parts.Length == 1) return GameObject.Find(spec);
-        return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-            .Where(g => g.name == parts[0]).ElementAtOrDefault(int.Parse(parts[1]));
+        string[] below = parts[1].Split('/', 2);
+        GameObject nth = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+            .Where(g => g.name == parts[0]).ElementAtOrDefault(int.Parse(below[0]));
+        return below.Length == 1 || nth == null ? nth : nth.transform.Find(below[1])?.gameObject;
     }
 
     void Show(string spec)

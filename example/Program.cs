@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The start: plays Unity's part on a phone. Loads the saved PlayerPrefs, registers the scene
 /// builders, loads the splash scene, then runs the commands read from standard input, one a line,
-/// until input ends; the prefs are saved back at exit.
+/// until input ends; the prefs are saved back at exit. The PlayFab stand-in's accounts are kept
+/// in a file beside the prefs, loaded at start and saved at exit, as a server outlives the app.
 /// </summary>
 public static class Program
 {
@@ -13,8 +14,10 @@ public static class Program
     {
         string prefsPath = args.Length > 1 && args[0] == "--prefs" ? args[1]
             : Environment.GetEnvironmentVariable("MARBLES_PREFS") ?? "marbles.prefs.json";
+        string serverPath = ServerFile(prefsPath);
         ResetServices();
         PlayerPrefs.LoadFromFile(prefsPath);
+        PlayFab.PlayFabServer.LoadFromFile(serverPath);
         string seed = Environment.GetEnvironmentVariable("MARBLES_SEED");
         if (seed != null) UnityEngine.Random.InitState(int.Parse(seed));
         Scenes.Register();
@@ -30,8 +33,12 @@ public static class Program
             commands.Run(line);
         }
         PlayerPrefs.SaveToFile(prefsPath);
+        PlayFab.PlayFabServer.SaveToFile(serverPath);
         return 0;
     }
+
+    /// <summary>The PlayFab stand-in's file beside the prefs: marbles.prefs.json keeps it in marbles.prefs.playfab.json.</summary>
+    public static string ServerFile(string prefsPath) => Path.ChangeExtension(prefsPath, ".playfab.json");
 
     /// <summary>A fresh engine and fresh remote services, as when the app is installed.</summary>
     public static void ResetServices()

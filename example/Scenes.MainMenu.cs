@@ -143,11 +143,20 @@ public static partial class Scenes
         MenuButton("No", quit.transform).Shows(quit, false);
         Obj("QUIT").AddComponent<QUIT>().quitConfirmation = quit;
 
-        // ---- leaderboard (nothing in the game fills rows: only the panel and its scroll) ----
+        // ---- leaderboard: the panel, its scroll, and the rows LoadLeaderboard puts there. The
+        // board arrives while the panel is hidden, and a hidden object's components do not start,
+        // so LoadLeaderboard sits on the menu's Leaderboard button. ----
         ui.Leaderboard = leaderboard;
         var scroll = Ui("Scroll", leaderboard.transform).AddComponent<ScrollRect>();
         scroll.content = (RectTransform)Ui("Content", scroll.transform).transform;
         ui.parentContent = scroll.content;
+        var rows = ui.LeaderboardButton.gameObject.AddComponent<LoadLeaderboard>();
+        rows.Parent = scroll.content;
+        rows.row = Prefab("Row", row =>
+        {
+            row.AddComponent<RectTransform>();
+            foreach (string column in new[] { "Position", "Name", "Score" }) Label(column, row.transform);
+        });
         MenuButton("Close", leaderboard.transform).Shows(leaderboard, false);
 
         // ---- marble selection mode (auto / manual target) ----

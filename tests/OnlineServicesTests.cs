@@ -125,6 +125,22 @@ public class OnlineServicesTests
     }
 
     [Fact]
+    public void TheLeaderboardPanelShowsARowPerPlayerInPlaceOfTheLastBoard()
+    {
+        PlayFabServer.SetStatistic(PlayFabServer.AddPlayerWithCustomId("phone-2", "Asha"), "Scores", 90);
+        TestHost.Launch();
+        EngineHost.Run(2.5f);
+        PlayFabServer.SetStatistic(PlayFabServer.AddPlayerWithCustomId("phone-3", "Sam"), "Scores", 20);
+        Online.GetLeaderboard("Scores");                    // asked again, as the menu does when a login ends
+        TestHost.Run("wait 0.5", "click Canvas/Menu/Leaderboard");
+
+        Transform content = TestHost.Find("Canvas/Leaderboard/Scroll/Content").transform;
+        string Cell(int row, string column) => content.GetChild(row).Find(column).GetComponent<UnityEngine.UI.Text>().text;
+        Assert.Equal(2, content.childCount);
+        Assert.Equal(new[] { ("1", "Asha", "90"), ("2", "Sam", "20") }, Enumerable.Range(0, 2).Select(r => (Cell(r, "Position"), Cell(r, "Name"), Cell(r, "Score"))));
+    }
+
+    [Fact]
     public void TheAnalyticsCountLaunchesAndThePhotonTokenIsKept()
     {
         PlayerPrefs.SetInt("GameStart", 4);
@@ -301,5 +317,6 @@ public class OnlineServicesTests
 
         Assert.Equal((1, 0), (empty, ready));
         Assert.False(Online.IsLeaderboardReady);
+        Assert.True(TestHost.Find<UnityEngine.UI.Button>("Canvas/Menu/Leaderboard").interactable);
     }
 }

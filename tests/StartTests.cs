@@ -15,6 +15,7 @@ public class StartTests : IDisposable
         Console.SetIn(stdin);
         Console.SetOut(stdout);
         File.Delete(prefs);
+        File.Delete(Program.ServerFile(prefs));
     }
 
     string RunStart(string input)

@@ -2,6 +2,9 @@
 // Not part of the real SDK: the server's state, and the host API that tests and the example use.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 using PlayFab.ClientModels;
 using UnityEngine;
 
@@ -10,7 +13,8 @@ namespace PlayFab
     /// <summary>
     /// The in-memory PlayFab server: accounts (by custom id or Game Center id), each with its user
     /// data, statistics and display name, and the player the last successful login made current.
-    /// PlayFabClientAPI answers from this state. Nothing is kept between runs.
+    /// PlayFabClientAPI answers from this state. The host can keep the accounts in a file between
+    /// runs, as a server outlives the app.
     /// </summary>
     public static class PlayFabServer
     {
@@ -19,11 +23,22 @@ namespace PlayFab
             public string PlayFabId;
             public LoginIdentityProvider Origination;
             public string DisplayName;
-            public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
-            public readonly Dictionary<string, int> Statistics = new Dictionary<string, int>();
+            public Dictionary<string, string> Data = new Dictionary<string, string>();
+            public Dictionary<string, int> Statistics = new Dictionary<string, int>();
             // When each statistic was last posted; equal values rank the earlier post first.
-            public readonly Dictionary<string, long> StatisticPosted = new Dictionary<string, long>();
+            public Dictionary<string, long> StatisticPosted = new Dictionary<string, long>();
         }
+
+        /// <summary>What the file holds: the accounts, and the login ids that lead to each.</summary>
+        class Stored
+        {
+            public List<Account> Accounts;
+            public Dictionary<string, string> CustomIds;
+            public Dictionary<string, string> GameCenterIds;
+            public long PostCount;
+        }
+
+        static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { IncludeFields = true };
 
         static readonly List<Account> accounts = new List<Account>();
         static readonly Dictionary<string, Account> byCustomId = new Dictionary<string, Account>();
@@ -43,6 +58,31 @@ namespace PlayFab
             current = null;
             nextLoginFailure = null;
             postCount = 0;
+        }
+
+        /// <summary>Forgets everything, then loads the accounts SaveToFile wrote (none when the file is missing).</summary>
+        public static void LoadFromFile(string path)
+        {
+            Reset();
+            if (!File.Exists(path)) return;
+            Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(path), FileFormat);
+            accounts.AddRange(stored.Accounts);
+            foreach (KeyValuePair<string, string> pair in stored.CustomIds) byCustomId[pair.Key] = Find(pair.Value);
+            foreach (KeyValuePair<string, string> pair in stored.GameCenterIds) byGameCenterId[pair.Key] = Find(pair.Value);
+            postCount = stored.PostCount;
+        }
+
+        /// <summary>Writes every account (ids, display names, user data, statistics) to a file.</summary>
+        public static void SaveToFile(string path)
+        {
+            var stored = new Stored
+            {
+                Accounts = accounts,
+                CustomIds = byCustomId.ToDictionary(pair => pair.Key, pair => pair.Value.PlayFabId),
+                GameCenterIds = byGameCenterId.ToDictionary(pair => pair.Key, pair => pair.Value.PlayFabId),
+                PostCount = postCount
+            };
+            File.WriteAllText(path, JsonSerializer.Serialize(stored, FileFormat));
         }
 
         /// <summary>The next login call (either kind) fails with this message; later ones work again.</summary>
