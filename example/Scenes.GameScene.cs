@@ -95,7 +95,7 @@ public static partial class Scenes
         GameObject inputObject = Obj("InputController");
         var input = inputObject.AddComponent<GameInputController>();
         inputObject.AddComponent<KanchaSelection>();
-        input.ConstForce = 500f;
+        input.ConstForce = 10f;
         input.Swipe = Obj("Swipe", inputObject.transform);
         input.Swipe.transform.position = new Vector3(0, 0.1f, 0);
         gm.InputController = input;

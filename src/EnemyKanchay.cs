@@ -25,6 +25,7 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
     private UnityAction<GameObject> _onTargetKanchaSelectedAction;
     private UnityAction _onGameOverAction;
     private UnityAction<int> _onTurnPassAction;
+    private UnityAction<bool> _onPlayerDisconnectedAction;
     Coroutine routine;
 
     #region Monobehviour Callbacks
@@ -123,9 +124,7 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
             _photonView.TransferOwnership(playerid);
         });
 
-        // This listener is not stored, so OnDisable cannot remove it. It adds one more
-        // subscription on every enable.
-        EventSys.OnPlayerDisconnected.AddListener((bool a) =>
+        EventSys.OnPlayerDisconnected.AddListener(_onPlayerDisconnectedAction += (bool a) =>
         {
             if (_photonView.isMine)
             {
@@ -135,12 +134,11 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
     }
 
     /// <summary>
-    /// A guard meant to allow only one main routine per marble. The started coroutine is never
-    /// stored in routine, so repeated collisions can start more than one.
+    /// Allows only one main routine per marble: further collisions while it runs start none.
     /// </summary>
     private void StartMainRoutineForEnemyKancha()
     {
-        if (routine == null)
+        if (!isKanchaMoving)
         {
            
             if (gameObject.activeInHierarchy)
@@ -239,6 +237,7 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
             EventSys.OnTargetKanchaSelected.RemoveListener(_onTargetKanchaSelectedAction);
             EventSys.OnGameOver.RemoveListener(_onGameOverAction);
             EventSys.OnTurnPass.RemoveListener(_onTurnPassAction);
+            EventSys.OnPlayerDisconnected.RemoveListener(_onPlayerDisconnectedAction);
             _onPlayerWantToStopEnemyKanchasAction = null;
             _onMagicPowerUpActivateAction = null;
             _onMagicPowerUpDeactivateAction = null;
@@ -247,6 +246,7 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
             _onTargetKanchaSelectedAction = null;
             _onGameOverAction = null;
             _onTurnPassAction = null;
+            _onPlayerDisconnectedAction = null;
         }
         catch (System.Exception)
         {
@@ -256,7 +256,8 @@ public class EnemyKanchay : BroadcasterAndReciever, ISelectedKancha
         {
             GameManagerController.Instance.Ballcount--;
         }
-        if (GameManagerController.Instance.MovingKanchaCount > 0)
+        // Only a marble still in its main routine holds a moving count to give back.
+        if (isKanchaMoving && GameManagerController.Instance.MovingKanchaCount > 0)
         {
             GameManagerController.Instance.MovingKanchaCount--;
         }

@@ -157,7 +157,8 @@ public class GameInputController : BroadcasterAndReciever
     public GameObject SelectionRandomKanchaOnTimeOut()
     {
         _selectedKancha = _kanchaSelectionAi.GetMaxDifficultKancha(GameManagerController.Instance.Kanchayspawner.kanchayList, GameManagerController.Instance.Kanchayspawner.kanchaypool.playerKanchay[0], false);
-        StartCoroutine(TargetKanchaSelected(_selectedKancha.transform.GetChild(1).gameObject));
+        StopKanchaSelectionAlreadyRunning();
+        isKanchaSelectedCall = StartCoroutine(TargetKanchaSelected(_selectedKancha.transform.GetChild(1).gameObject));
         EventSys.OnTimeOutKanchaSelection.Invoke(_selectedKancha.transform.GetChild(1).gameObject);
         return _selectedKancha;
     }

@@ -48,6 +48,7 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
 
     UnityEngine.Events.UnityAction _onGameOverAction;
     UnityEngine.Events.UnityAction _onLevelStartAction;
+    UnityEngine.Events.UnityAction<string> _onTimeOutAction;
 
     #endregion
 
@@ -130,9 +131,7 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
         });
         EventSys.OnGameOver.AddListener(_onGameOverAction += ResetMembers);
         EventSys.OnLevelStart.AddListener(_onLevelStartAction += ResetMembers);
-        // This listener is an inline lambda not stored anywhere, so OnDisable cannot remove it and
-        // each enable adds another one.
-        EventSys.OnTimeOut.AddListener((string a) => { ResetMembers(); });
+        EventSys.OnTimeOut.AddListener(_onTimeOutAction += (string a) => { ResetMembers(); });
     }
     IEnumerator HideHitKancha()
     {
@@ -207,12 +206,14 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
             EventSys.OnEnemyKanchaInHole.RemoveListener(_onEnemykanchainholeAction);
             EventSys.OnLevelStart.RemoveListener(_onLevelStartAction);
             EventSys.OnGameOver.RemoveListener(_onGameOverAction);
+            EventSys.OnTimeOut.RemoveListener(_onTimeOutAction);
 
             OnSwipeAction = null;
             _onplayerkanchainholeAction = null;
             _onEnemykanchainholeAction = null;
             _onLevelStartAction = null;
             _onGameOverAction = null;
+            _onTimeOutAction = null;
         }
         catch
         {
@@ -220,10 +221,12 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
         }
 
         Rigibody.velocity = Vector3.zero;
-        // Gives back the moving count this marble may still hold, with a floor of zero so the
-        // count never goes negative.
-        if (UnitySingleton<GameManagerController>.Instance.MovingKanchaCount > 0)
+        // Gives back the moving count a running shot routine holds, with a floor of zero so the
+        // count never goes negative; the routine stops with the object, so its handle goes too.
+        if ((_hitRoutine != null || _potRoutine != null) && UnitySingleton<GameManagerController>.Instance.MovingKanchaCount > 0)
             UnitySingleton<GameManagerController>.Instance.MovingKanchaCount--;
+        _hitRoutine = null;
+        _potRoutine = null;
 
     }
     #endregion
@@ -256,9 +259,8 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
         // The shot angle is measured from the x axis, so 90 is subtracted; an angle of 90 gives a
         // yaw of 0, which is straight forward.
         gameObject.transform.localRotation = Quaternion.Euler(new Vector3(-(0), -(angle - 90), 0));
-        // The impulse scales with Time.deltaTime, so the same swipe gives a different force at a
-        // different frame rate.
-        Rigibody.AddRelativeForce(Vector3.forward * distance * constForce * Time.deltaTime, ForceMode.Impulse);
+        // The impulse depends on the swipe alone, whatever the frame rate.
+        Rigibody.AddRelativeForce(Vector3.forward * distance * constForce, ForceMode.Impulse);
         if (gameObject.name == "jumping")
         {
             // The jumping marble gets an extra upward force on top of the shot impulse.
@@ -297,6 +299,8 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
     {   
         UnitySingleton<GameManagerController>.Instance.IsBallRolling = true;
          UnitySingleton<GameManagerController>.Instance.MovingKanchaCount++;
+        // A frame first, so the handle is stored before a striker already at rest ends the routine.
+        yield return null;
         // Sleeping marks the end of the roll; the moving count increased just above is reduced
         // again in onKanchaStopMoving.
         yield return new WaitUntil(() => { return Rigibody.IsSleeping();});
@@ -308,6 +312,7 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
         
         UnitySingleton<GameManagerController>.Instance.IsBallRolling = true;
         UnitySingleton<GameManagerController>.Instance.MovingKanchaCount++;
+        yield return null;
         yield return new WaitUntil(() => { return Rigibody.IsSleeping(); });
         UserHitTurn();
     }
@@ -459,6 +464,7 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
     }
     public void Missed()
     {
+        IsMissed = true;
         CheckPowerupHealth();
         StartCoroutine(waitForPlayerKanchaStops());
         UnitySingleton<GameManagerController>.Instance.playPlayerKanchaMissSound();

@@ -22,9 +22,10 @@ public class PowerUps : BroadcasterAndReciever
     public PhysicMaterial zeroFriction_mat;
     public PhysicMaterial maxfriction_mat;
     public PhysicMaterial rubber_mat;
+    UnityEngine.Events.UnityAction<string> _onPowerUpSelectedAction;
     
     /// <summary>
-    /// Listeners are added on every enable.
+    /// Listeners are added on every enable and removed on disable.
     /// </summary>
     private void OnEnable()
     {
@@ -42,7 +43,7 @@ public class PowerUps : BroadcasterAndReciever
     protected override void SubscribeToEvents()
     {
         base.SubscribeToEvents();
-        EventSys.OnPowerUpSeleted.AddListener(Name => {
+        EventSys.OnPowerUpSeleted.AddListener(_onPowerUpSelectedAction = Name => {
             StartCoroutine(ChooseRequiredPowerUp(Name));
         });
         EventSys.OnPowerUpEnd.AddListener(DefaultKancha);
@@ -179,8 +180,8 @@ public class PowerUps : BroadcasterAndReciever
         {
             DefaultKancha();
             UnitySingleton<GameManagerController>.Instance.ChangeTrailRenderer("defaultkancha");
-           EventSys.OnPowerUpSeleted.RemoveListener(a => { });
-           EventSys.OnPowerUpEnd.RemoveListener(() => { });
+           EventSys.OnPowerUpSeleted.RemoveListener(_onPowerUpSelectedAction);
+           EventSys.OnPowerUpEnd.RemoveListener(DefaultKancha);
         }
         catch (System.Exception)
         {

@@ -122,7 +122,7 @@ public class LevelTests
     {
         PlayLevel(2);
         Shot();
-        Assert.NotEqual(Vector3.zero, TestHost.Find<Rigidbody>("defaultkancha").velocity);
+        Assert.Equal(new Vector2(2, 1).magnitude * Gm.InputController.ConstForce / 2, TestHost.Find<Rigidbody>("defaultkancha").velocity.magnitude, 3);
         Assert.True(Shown("SwipeTrail"));
 
         string target = Target;
@@ -169,6 +169,42 @@ public class LevelTests
 
         Miss();
         Assert.True(Shown("UICanvas/GetTries"));
+    }
+
+    [Fact]
+    public void AMarbleFallingInAfterTheStrikerStoppedCostsOneTry()
+    {
+        PlayLevel(2);
+        string target = Target;
+        string other = Gm.Kanchayspawner.kanchayList.Select(k => k.transform.GetChild(1).name).First(n => n != target);
+        Shot($"contact defaultkancha {target}", "rest defaultkancha", "wait 2", $"trigger _hole {other}", "wait 3");
+        Assert.Equal(2, Gm.playertries);
+    }
+
+    [Fact]
+    public void AStrikerAtRestRightAfterTheSwipeStillHasEachShotResolved()
+    {
+        PlayLevel(2);
+        TestHost.Run("swipe 300 300 500 400", "rest defaultkancha", "wait 5");
+        Miss();
+        Assert.Equal(1, Gm.playertries);
+    }
+
+    [Fact]
+    public void AMarbleHitTwiceHoldsOneMovingCountAndARestartMidRollLeavesTheNextShotResolved()
+    {
+        PlayLevel(2);
+        string target = Target;
+        Shot();
+        TestHost.Find<Rigidbody>(target).velocity = Vector3.right;
+        TestHost.Run($"contact defaultkancha {target}", $"contact defaultkancha {target}");
+        Assert.Equal(2, Gm.MovingKanchaCount);
+
+        Gm.Uievent.restart_btn();
+        TestHost.Run("wait 2.5");
+        Assert.Equal(0, Gm.MovingKanchaCount);
+        Miss();
+        Assert.Equal(2, Gm.playertries);
     }
 
     [Fact]
