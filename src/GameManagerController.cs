@@ -191,9 +191,9 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
                 Stages_panel.SetActive(true);
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
-            Debug.Log("I know Scene Destroyed! ");
+            Debug.LogException(e);
         }
     }
 
@@ -520,18 +520,23 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     }
 
     /// <summary>
-    /// Takes one wear step off a power-up's health. The step is an integer division: 3 hits give
-    /// 33, so health goes 100, 67, 34, 1, and then stays at 1 because 1 is less than 33. A hit
-    /// count of 0 throws DivideByZeroException.
+    /// Takes one wear step off a power-up's health. The step is rounded up: 3 hits give 34, so
+    /// health goes 100, 66, 32, and the last hit, less than a full step, takes it to 0. A hit
+    /// count of 0 makes the step endless, so the first hit takes it to 0.
     /// </summary>
     private void minushealth(ref float powerupHealth, int noOfHits)
     {
-        float subHealth = 100 / noOfHits;
-        // Health is only reduced when a full step remains, so it never goes below zero here.
+        float subHealth = Mathf.Ceil(100f / noOfHits);
+        // A full step is taken off while one remains; what is left below a step goes at once, so
+        // health never goes below zero here.
         if (powerupHealth >= subHealth)
         {
             float result = powerupHealth - subHealth;
             powerupHealth = result;
+        }
+        else
+        {
+            powerupHealth = 0;
         }
     }
 

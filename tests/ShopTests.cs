@@ -226,6 +226,21 @@ public class ShopTests
     }
 
     [Fact]
+    public void AStrikerWhoseHitsDoNotDivideAHundredEndsOnItsLastHit()
+    {
+        Game(0);
+        PlayFabManager.Stats.metal = 1;
+        PlayFabManager.Stats.metal_health = 100;
+        Gm.MetalHits = 3;
+        UseFromInventory("metal");
+        Shot("metal");
+        Shot("metal");
+        Shot("metal");
+        Assert.Equal(0f, PlayFabManager.Stats.metal_health);
+        Assert.NotNull(TestHost.Find("defaultkancha"));
+    }
+
+    [Fact]
     public void EachGroundSetsItsTextureMaterialAndStrikerMass()
     {
         Game(0);
