@@ -49,6 +49,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
 
 
     private Coroutine _waitingForPlayerRoutine;
+    bool _isMatchStarted;
 
     void Awake()
     {
@@ -171,6 +172,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
                 _waitingForPlayerRoutine = null;
             }
             Loader.SetActive(false);
+            _isMatchStarted = true;
             SettingUpMatch();
         }
         );
@@ -397,7 +399,8 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
     {
         yield return new WaitForSeconds(1f);
 
-        if (PhotonNetwork.otherPlayers.Length == 0)
+        // Only once a match has begun: alone in the room before that, the player is still waiting.
+        if (_isMatchStarted && PhotonNetwork.otherPlayers.Length == 0)
         {
             // true marks this player as the one who was away, so they take the -1 and the loss.
             EventSys.OnPlayerDisconnected.Invoke(true);

@@ -224,6 +224,18 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void BackFromTheBackgroundWhileWaitingForAnOpponentKeepsWaiting()
+    {
+        ToRandomMatch();
+        EngineHost.ApplicationPause(true);
+        EngineHost.ApplicationPause(false);
+        TestHost.Run("wait 1.1");
+        Assert.NotEqual("-1", Match.ShowPointsP1.text);
+        Assert.Empty(EngineHost.Exceptions);
+        Assert.True(PhotonNetwork.inRoom);
+    }
+
+    [Fact]
     public void TheTurnTimerRunsOutAfterTwentySecondsAndTheOtherSideChoosesForcibly()
     {
         MatchWithRival();
