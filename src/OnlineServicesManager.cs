@@ -365,8 +365,10 @@ public class OnlineServicesManager : BroadcasterAndRecieverSingletonPersistent<O
             PlayerId = id
         };
 
+        // _isLogin is set before the events fire, so listeners can call the data methods at once.
         PlayFabClientAPI.LoginWithGameCenter(request, result =>
         {
+            _isLogin = true;
             if (result.NewlyCreated)
             {
                 EventSys.OnNewUserCreatedEvent.Invoke();
@@ -376,10 +378,6 @@ public class OnlineServicesManager : BroadcasterAndRecieverSingletonPersistent<O
                 EventSys.OnUserAlreadyExistEvent.Invoke();
                 UpdatePlayerDisplayName(Social.localUser.userName);
             }
-
-            // Here _isLogin is set after the events, so listeners that react at once still see
-            // IsLogin as false.
-            _isLogin = true;
         },
         error =>
         {

@@ -185,6 +185,23 @@ public class OnlineServicesTests
         }
     }
 
+    [Fact]
+    public void OnIPhoneAKnownAccountsCloudCopyIsMergedAfterTheGameCenterLogin()
+    {
+        PlayFabServer.SetUserData(PlayFabServer.AddPlayerWithGameCenterId(Social.localUser.id), "data", JsonConvert.SerializeObject(Progress(300, 0)));
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            TestHost.Launch();
+            EngineHost.Run(0.5f);
+            Assert.Equal(300, PlayFabManager.Stats.coins);
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.Android;
+        }
+    }
+
     [Theory]
     [InlineData("new")]
     [InlineData("known")]
