@@ -106,7 +106,8 @@ public class GameSelection : MonoBehaviour
                 }
             }
         }
-        // With no online friends the message is shown and the existing tabs are left as they are.
+        // The earlier tabs go first; with no online friends only the message is shown.
+        ClearTabs(_ChallengetabsList);
         if (temp.Count > 0)
         {
             ChallengeMessage.SetActive(false);
@@ -120,8 +121,7 @@ public class GameSelection : MonoBehaviour
     void InstantiateTab(List<Friend> friendlist)
     {
 
-        // New tabs are added without removing earlier ones, so each call appends a fresh set under
-        // ChallengeParent.
+        // LoadChallengers has removed the earlier tabs, so ChallengeParent holds only this set.
         foreach (var item1 in friendlist)
         {
             GameObject player = Instantiate(ChallengeTab);
@@ -173,8 +173,8 @@ public class GameSelection : MonoBehaviour
     public void LoadInviters()
     {
         Debug.Log("count="+MultiplayerLoginSystem.Instance.FriendList.Count);
-        // Like LoadChallengers, this appends tabs on every call without clearing the previous
-        // ones.
+        // Like LoadChallengers, the earlier tabs go first, so each friend is listed once.
+        ClearTabs(_invitetabsList);
         foreach (var item1 in MultiplayerLoginSystem.Instance.FriendList)
         {
             GameObject player = Instantiate(InviteTab);
@@ -191,6 +191,14 @@ public class GameSelection : MonoBehaviour
         }
 
 
+    }
+    void ClearTabs(List<GameObject> tabs)
+    {
+        foreach (var tab in tabs)
+        {
+            Destroy(tab);
+        }
+        tabs.Clear();
     }
     IEnumerator DownloadProfilePic(string fbid, GameObject img)
     {

@@ -112,6 +112,24 @@ public class FacebookTests
     }
 
     [Fact]
+    public void ListingTheFriendsAgainReplacesTheirTabs()
+    {
+        LogIn();
+        var selection = TestHost.Find<GameSelection>("UICanvas/GameSelection");
+        TestHost.Run("chat status 701 2");
+        FB.LogOut();                                        // the session ends: the next login lists the friends again
+        TestHost.Run("click UICanvas/Menu/Facebook", "wait 0.1");
+        Assert.Equal(new[] { "Bob", "Carol" }, Tabs(selection.InviteParent));
+        Assert.Equal(new[] { "Bob" }, Tabs(selection.ChallengeParent));
+
+        TestHost.Run("chat status 701 0");
+        FB.LogOut();
+        TestHost.Run("click UICanvas/Menu/Facebook", "wait 0.1");
+        Assert.Empty(Tabs(selection.ChallengeParent));
+        Assert.True(selection.ChallengeMessage.activeSelf);
+    }
+
+    [Fact]
     public void ChallengingSendsTheRoomAndTheDeclineShowsAndClosesByItself()
     {
         LogIn();
