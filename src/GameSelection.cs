@@ -57,6 +57,7 @@ public class GameSelection : MonoBehaviour
         // A method of this screen, so a closed screen's listener is skipped as Unity skips listeners
         // of destroyed objects, and the friends are not asked (and listed) once per earlier visit.
         UnitySingletonPersistent<EventManager>.Instance.OnFbLoginSuccess.AddListener(FbLoginSucceeded);
+        UnitySingletonPersistent<EventManager>.Instance.OnFbLoginFailed.AddListener(FbLoginFailed);
 
 
         #endregion
@@ -65,6 +66,11 @@ public class GameSelection : MonoBehaviour
     void FbLoginSucceeded()
     {
         MultiplayerLoginSystem.Instance.GetFriendList();
+    }
+    void FbLoginFailed()
+    {
+        // No friend list follows a cancelled or failed login, so the button is re-enabled here.
+        FbButton.GetComponent<Button>().interactable = true;
     }
     void ChallengeAccepted(Player_Struct player)
     {
@@ -239,7 +245,8 @@ public class GameSelection : MonoBehaviour
             }
             else
             {
-                // Disabled until the friend list arrives, which stops repeated login attempts.
+                // Disabled until the friend list arrives or the login fails, which stops repeated
+                // login attempts.
                 FbButton.GetComponent<Button>().interactable = false;
                 MultiplayerLoginSystem.Instance.FbLogin();
 

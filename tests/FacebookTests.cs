@@ -74,6 +74,17 @@ public class FacebookTests
     }
 
     [Fact]
+    public void ACancelledLoginLetsTheFacebookButtonBeTappedAgain()
+    {
+        FacebookHost.CancelNextLogin();
+        LogIn();
+        Assert.True(TestHost.Find<Button>("UICanvas/Menu/Facebook").interactable);
+
+        TestHost.Run("click UICanvas/Menu/Facebook", "wait 0.1");
+        Assert.True(FB.IsLoggedIn);
+    }
+
+    [Fact]
     public void AcceptingWithoutALoginLogsInAndTheMenuShowsTheSelectionPanelOnce()
     {
         LogIn();
