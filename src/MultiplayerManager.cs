@@ -313,9 +313,9 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
         else
         {
             // Reached when coins are short or the connection is lost. In both cases the player is
-            // disconnected.
+            // disconnected, and the message names the cause.
             PhotonNetworkController.Disconnect();
-            alert_coins_panel.transform.Find("info").gameObject.GetComponent<Text>().text = "You do not have enough coins";
+            alert_coins_panel.transform.Find("info").gameObject.GetComponent<Text>().text = Singleton.Instance.checkCoinAvailability() ? "Connection lost" : "You do not have enough coins";
             alert_coins_panel.SetActive(true);
         }
     }
@@ -374,8 +374,9 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
     void StopTimer()
     {
         // This stops every coroutine on this behaviour, including WaitingForPlayer and the lobby
-        // waits from Start.
+        // waits from Start; the wait's handle is cleared so a later connect event starts it again.
         StopAllCoroutines();
+        _waitingForPlayerRoutine = null;
         time = 0;
         P1Slider.fillAmount = 1f;
         P2Slider.fillAmount = 1f;
