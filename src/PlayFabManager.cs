@@ -181,14 +181,14 @@ public class PlayFabManager : BroadcasterAndRecieverSingletonPersistent<PlayFabM
     public string WriteJson() {
         GameDataParameters data  = Stats;
         UnityAnalytics.Post("GrassySoil", data.grassy);
-        UnityAnalytics.Post("GrassySoil", data.rocky);
-        UnityAnalytics.Post("GrassySoil", data.wet);
-        UnityAnalytics.Post("GrassySoil", data.sandy);
-        UnityAnalytics.Post("GrassySoil", data.metal);
-        UnityAnalytics.Post("GrassySoil", data.bouncy);
-        UnityAnalytics.Post("GrassySoil", data.boomerang);
-        UnityAnalytics.Post("GrassySoil", data.speedy);
-        UnityAnalytics.Post("GrassySoil", data.jumpy);
+        UnityAnalytics.Post("RockySoil", data.rocky);
+        UnityAnalytics.Post("WetSoil", data.wet);
+        UnityAnalytics.Post("SandySoil", data.sandy);
+        UnityAnalytics.Post("Metal", data.metal);
+        UnityAnalytics.Post("Bouncy", data.bouncy);
+        UnityAnalytics.Post("Boomerang", data.boomerang);
+        UnityAnalytics.Post("Speedy", data.speedy);
+        UnityAnalytics.Post("Jumpy", data.jumpy);
         UnityAnalytics.Post("LevelsUnlocked", data.level.Stages.Count);
         return JsonConvert.SerializeObject(Stats);
     }
