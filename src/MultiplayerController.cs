@@ -19,6 +19,8 @@ public class MultiplayerController : BroadcasterAndRecieverSingleton<Multiplayer
 
     UnityEngine.Events.UnityAction<string> _onBallHitByTargetAction = null;
 
+    UnityEngine.Events.UnityAction _onPlayHitSoundAction = null;
+
     UnityEngine.Events.UnityAction _onTurnFinishAction = null;
 
     UnityEngine.Events.UnityAction<string> _onBallPotAction = null;
@@ -129,7 +131,7 @@ public class MultiplayerController : BroadcasterAndRecieverSingleton<Multiplayer
         });
 
         //play sound
-        EventSys.PlayHitSound.AddListener(() =>
+        EventSys.PlayHitSound.AddListener(_onPlayHitSoundAction += () =>
         {
             PhotonView.RPC("PlayHitSound", PhotonTargets.Others);
         });
@@ -341,6 +343,7 @@ public class MultiplayerController : BroadcasterAndRecieverSingleton<Multiplayer
             EventSys.OnKanchaCall.RemoveListener(_onKanchaCallAction);
             EventSys.OnSwipe.RemoveListener(_onSwipeAction);
             EventSys.OnBallHitByTarget.RemoveListener(_onBallHitByTargetAction);
+            EventSys.PlayHitSound.RemoveListener(_onPlayHitSoundAction);
             EventSys.OnTurnFinish.RemoveListener(_onTurnFinishAction);
             EventSys.OnBallPot.RemoveListener(_onBallPotAction);
             EventSys.OnMatchFinish.RemoveListener(_onMatchFinishAction);
@@ -351,6 +354,8 @@ public class MultiplayerController : BroadcasterAndRecieverSingleton<Multiplayer
             _onSwipeAction = null;
 
             _onBallHitByTargetAction = null;
+
+            _onPlayHitSoundAction = null;
 
             _onTurnFinishAction = null;
 
