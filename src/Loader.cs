@@ -10,10 +10,10 @@ public class Loader : MonoBehaviour {
 	public Sprite[] Images;
 	public Text Status;
     int _count;
-    void Start () {
+    void OnEnable () {
         
-        // Shows the first picture at once, then the next one every 5 seconds until OnDisable
-        // cancels it.
+        // Shows a picture at once, then the next one every 5 seconds until OnDisable cancels it;
+        // each enable starts it again.
         InvokeRepeating("SlideShow", 0, 5);
     }
 
