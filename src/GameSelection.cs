@@ -213,9 +213,9 @@ public class GameSelection : MonoBehaviour
         {
             if (string.IsNullOrEmpty(resultimg.Error) && resultimg.Texture != null)
             {
-                // The rect assumes the returned texture is exactly 128 by 128 as requested; a
-                // larger texture is cropped to its lower-left corner.
-                var sprite = Sprite.Create(resultimg.Texture, new Rect(0, 0, 128, 128), new Vector2());
+                // The rect covers the returned texture whatever its size, though 128 by 128 is
+                // requested.
+                var sprite = Sprite.Create(resultimg.Texture, new Rect(0, 0, resultimg.Texture.width, resultimg.Texture.height), new Vector2());
                 if (img != null)
                 {
                     img.GetComponent<Image>().sprite = sprite;

@@ -84,7 +84,7 @@ public class MultiplayerLoginSystem : BroadcasterAndRecieverSingletonPersistent<
         {
             if (string.IsNullOrEmpty(result.Error) && result.Texture != null)
             {
-                Sprite sprite = Sprite.Create(result.Texture, new Rect(0, 0, 128, 128), new Vector2());
+                Sprite sprite = Sprite.Create(result.Texture, new Rect(0, 0, result.Texture.width, result.Texture.height), new Vector2());
                 EventSys.OnUpdateProfilePic.Invoke(sprite);
             }
         });

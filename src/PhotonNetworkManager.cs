@@ -202,8 +202,8 @@ public class PhotonNetworkManager : BroadcasterAndReciever
     {
         if (string.IsNullOrEmpty(result.Error) && result.Texture != null)
         {
-            // The 128 by 128 rect matches the size requested from the Graph API.
-            Sprite sprite = Sprite.Create(result.Texture, new Rect(0, 0, 128, 128), new Vector2());
+            // The rect covers the returned texture whatever its size, though 128 by 128 is requested.
+            Sprite sprite = Sprite.Create(result.Texture, new Rect(0, 0, result.Texture.width, result.Texture.height), new Vector2());
 
             profilePicP1.sprite = sprite;
         }
@@ -268,7 +268,7 @@ public class PhotonNetworkManager : BroadcasterAndReciever
     {
         if (string.IsNullOrEmpty(result.Error) && result.Texture != null)
         {
-            Sprite sprite = Sprite.Create(result.Texture, new Rect(0, 0, 128, 128), new Vector2());
+            Sprite sprite = Sprite.Create(result.Texture, new Rect(0, 0, result.Texture.width, result.Texture.height), new Vector2());
             profilePicP2.sprite = sprite;
         }
         else
