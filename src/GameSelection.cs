@@ -57,6 +57,7 @@ public class GameSelection : MonoBehaviour
         // A method of this screen, so a closed screen's listener is skipped as Unity skips listeners
         // of destroyed objects, and the friends are not asked (and listed) once per earlier visit.
         UnitySingletonPersistent<EventManager>.Instance.OnFbLoginSuccess.AddListener(FbLoginSucceeded);
+        UnitySingletonPersistent<EventManager>.Instance.OnFbLoginFailed.AddListener(FbLoginFailed);
 
 
         #endregion
@@ -65,6 +66,11 @@ public class GameSelection : MonoBehaviour
     void FbLoginSucceeded()
     {
         MultiplayerLoginSystem.Instance.GetFriendList();
+    }
+    void FbLoginFailed()
+    {
+        // No friend list follows a cancelled or failed login, so the button is re-enabled here.
+        FbButton.GetComponent<Button>().interactable = true;
     }
     void ChallengeAccepted(Player_Struct player)
     {
@@ -106,7 +112,8 @@ public class GameSelection : MonoBehaviour
                 }
             }
         }
-        // With no online friends the message is shown and the existing tabs are left as they are.
+        // The earlier tabs go first; with no online friends only the message is shown.
+        ClearTabs(_ChallengetabsList);
         if (temp.Count > 0)
         {
             ChallengeMessage.SetActive(false);
@@ -120,8 +127,7 @@ public class GameSelection : MonoBehaviour
     void InstantiateTab(List<Friend> friendlist)
     {
 
-        // New tabs are added without removing earlier ones, so each call appends a fresh set under
-        // ChallengeParent.
+        // LoadChallengers has removed the earlier tabs, so ChallengeParent holds only this set.
         foreach (var item1 in friendlist)
         {
             GameObject player = Instantiate(ChallengeTab);
@@ -173,8 +179,8 @@ public class GameSelection : MonoBehaviour
     public void LoadInviters()
     {
         Debug.Log("count="+MultiplayerLoginSystem.Instance.FriendList.Count);
-        // Like LoadChallengers, this appends tabs on every call without clearing the previous
-        // ones.
+        // Like LoadChallengers, the earlier tabs go first, so each friend is listed once.
+        ClearTabs(_invitetabsList);
         foreach (var item1 in MultiplayerLoginSystem.Instance.FriendList)
         {
             GameObject player = Instantiate(InviteTab);
@@ -192,6 +198,14 @@ public class GameSelection : MonoBehaviour
 
 
     }
+    void ClearTabs(List<GameObject> tabs)
+    {
+        foreach (var tab in tabs)
+        {
+            Destroy(tab);
+        }
+        tabs.Clear();
+    }
     IEnumerator DownloadProfilePic(string fbid, GameObject img)
     {
         // The callback may run after the tab is destroyed, hence the null check on img below.
@@ -199,9 +213,9 @@ public class GameSelection : MonoBehaviour
         {
             if (string.IsNullOrEmpty(resultimg.Error) && resultimg.Texture != null)
             {
-                // The rect assumes the returned texture is exactly 128 by 128 as requested; a
-                // larger texture is cropped to its lower-left corner.
-                var sprite = Sprite.Create(resultimg.Texture, new Rect(0, 0, 128, 128), new Vector2());
+                // The rect covers the returned texture whatever its size, though 128 by 128 is
+                // requested.
+                var sprite = Sprite.Create(resultimg.Texture, new Rect(0, 0, resultimg.Texture.width, resultimg.Texture.height), new Vector2());
                 if (img != null)
                 {
                     img.GetComponent<Image>().sprite = sprite;
@@ -231,7 +245,8 @@ public class GameSelection : MonoBehaviour
             }
             else
             {
-                // Disabled until the friend list arrives, which stops repeated login attempts.
+                // Disabled until the friend list arrives or the login fails, which stops repeated
+                // login attempts.
                 FbButton.GetComponent<Button>().interactable = false;
                 MultiplayerLoginSystem.Instance.FbLogin();
 

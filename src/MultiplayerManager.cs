@@ -49,6 +49,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
 
 
     private Coroutine _waitingForPlayerRoutine;
+    bool _isMatchStarted;
 
     void Awake()
     {
@@ -171,6 +172,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
                 _waitingForPlayerRoutine = null;
             }
             Loader.SetActive(false);
+            _isMatchStarted = true;
             SettingUpMatch();
         }
         );
@@ -311,9 +313,9 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
         else
         {
             // Reached when coins are short or the connection is lost. In both cases the player is
-            // disconnected.
+            // disconnected, and the message names the cause.
             PhotonNetworkController.Disconnect();
-            alert_coins_panel.transform.Find("info").gameObject.GetComponent<Text>().text = "You do not have enough coins";
+            alert_coins_panel.transform.Find("info").gameObject.GetComponent<Text>().text = Singleton.Instance.checkCoinAvailability() ? "Connection lost" : "You do not have enough coins";
             alert_coins_panel.SetActive(true);
         }
     }
@@ -372,8 +374,9 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
     void StopTimer()
     {
         // This stops every coroutine on this behaviour, including WaitingForPlayer and the lobby
-        // waits from Start.
+        // waits from Start; the wait's handle is cleared so a later connect event starts it again.
         StopAllCoroutines();
+        _waitingForPlayerRoutine = null;
         time = 0;
         P1Slider.fillAmount = 1f;
         P2Slider.fillAmount = 1f;
@@ -397,7 +400,8 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
     {
         yield return new WaitForSeconds(1f);
 
-        if (PhotonNetwork.otherPlayers.Length == 0)
+        // Only once a match has begun: alone in the room before that, the player is still waiting.
+        if (_isMatchStarted && PhotonNetwork.otherPlayers.Length == 0)
         {
             // true marks this player as the one who was away, so they take the -1 and the loss.
             EventSys.OnPlayerDisconnected.Invoke(true);
