@@ -443,7 +443,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -456,8 +455,8 @@ public class LoadInventory : BroadcasterAndReciever
     }
 
     /// <summary>
-    /// Selecting Metal does not close the panel by itself. The panel closes only when some other
-    /// tab in the list is usable, through the other branch.
+    /// Marks Metal as selected, sets the other tabs back to "USE IT" or recharge, then closes the
+    /// panel once, whether or not any other tab is usable.
     /// </summary>
     public void useMetal()
     {
@@ -481,9 +480,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    // This runs for every other usable tab, so offPanelOnSelection can be called
-                    // several times in one selection.
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -494,6 +490,7 @@ public class LoadInventory : BroadcasterAndReciever
                 }                
             }
         }
+        offPanelOnSelection();
     }
 
     public void useBomberarng()
@@ -518,7 +515,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -527,6 +523,7 @@ public class LoadInventory : BroadcasterAndReciever
                 }                 
             }
         }
+        offPanelOnSelection();
     }
 
     public void useJumpy()
@@ -552,7 +549,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -561,6 +557,7 @@ public class LoadInventory : BroadcasterAndReciever
                 }                    
             }
         }
+        offPanelOnSelection();
     }
 
     public void useSpeedy()
@@ -585,7 +582,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -595,6 +591,7 @@ public class LoadInventory : BroadcasterAndReciever
                     
             }
         }
+        offPanelOnSelection();
     }
 
     public void useMagic()
@@ -619,7 +616,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -630,6 +626,7 @@ public class LoadInventory : BroadcasterAndReciever
                 }
             }
         }
+        offPanelOnSelection();
     }
 
     public void useBouncy()
@@ -654,7 +651,6 @@ public class LoadInventory : BroadcasterAndReciever
                 {
                     t.transform.Find("button").GetComponent<Button>().interactable = true;
                     t.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "USE IT";
-                    offPanelOnSelection();
                 }
                 else
                 {
@@ -664,6 +660,7 @@ public class LoadInventory : BroadcasterAndReciever
                     
             }
         }
+        offPanelOnSelection();
     }
 
     /// <summary>

@@ -88,6 +88,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheOnlyUsableStrikerClosesTheInventoryAndResumes()
+    {
+        Menu(0);
+        PlayFabManager.Stats.metal = 1;
+        PlayFabManager.Stats.metal_health = 100;
+        TestHost.Run("click Canvas/Menu/Play", "wait 1", "click UICanvas/Stages/Content/1", "wait 1");
+        UseFromInventory("metal");
+        Assert.Null(TestHost.Find("UICanvas/Inventory"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Gm.IsPauseShop);
+    }
+
+    [Fact]
     public void AnOwnedGroundIsUsedAndAnUnownedOneIsSentToTheShop()
     {
         Game(500);
