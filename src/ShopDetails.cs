@@ -1032,13 +1032,16 @@ public class ShopDetails : MonoBehaviour {
 	public void userStrikers()
 	{
 		loadinventory.loadStriker ();
-	    // The game resumes even when the preview is Hero. "defaultkancha" has no case below, so no
-	    // use method is called and the shop stays open.
 	    GameManagerController.Instance.StartGame = true;
 	    Time.timeScale = 1.0f;
 		// This reads item_name_powerup, the striker being previewed, not itemename. Clearing
 		// itemename in each case also drops any purchase request that was never confirmed.
 		switch (item_name_powerup) {
+		case "defaultkancha":
+			loadinventory.useHero ();
+			onSelected ();
+			itemename = null;
+			break;
 		case "bomberrang":
 			loadinventory.useBomberarng ();
 			onSelected ();

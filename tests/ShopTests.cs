@@ -211,6 +211,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheGameShopPutsHeroBackInPlay()
+    {
+        Game(0);
+        PlayFabManager.Stats.metal = 1;
+        PlayFabManager.Stats.metal_health = 100;
+        UseFromInventory("metal");
+        TestHost.Run("click UICanvas/Hud/Inventory", "click UICanvas/Inventory/Shop", "click UICanvas/Shop/StrikersTab",
+            "click UICanvas/Shop/Strikers/defaultkancha", "click UICanvas/Shop/Strikers/UseIt", "wait 0.5");
+        Assert.Null(GameContants.selectedStrikerKancha);
+        Assert.Equal(2f, TestHost.Find<Rigidbody>("defaultkancha").mass);
+        Assert.Null(TestHost.Find("UICanvas/Shop"));
+    }
+
+    [Fact]
     public void AWornOutStrikerEndsAndIsRechargedForHalfItsPrice()
     {
         Game(44);
