@@ -29,7 +29,7 @@ public class ScoreCountEffect : MonoBehaviour
         int point = Convert.ToInt32(Score_Label.text);
         while (score > 0)
         {
-            point++;
+            point = Convert.ToInt32(Score_Label.text) + 1;
             Score_Label.text = point.ToString();
             score--;
             yield return new WaitForEndOfFrame();

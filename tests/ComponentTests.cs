@@ -185,6 +185,18 @@ public class ComponentTests
     }
 
     [Fact]
+    public void ScoresCountedAtOnceAddUp()
+    {
+        ToLevel(1);
+        var gm = GameManagerController.Instance;
+        gm.GameScoring(25);
+        EngineHost.Run(0.1f);
+        gm.GameScoring(25);
+        EngineHost.Run(1f);
+        Assert.Equal("50", gm.Score.text);
+    }
+
+    [Fact]
     public void BoardEffectsFollowSpinFlashAndReplay()
     {
         ToLevel(1);
