@@ -62,11 +62,13 @@ public class TalvaZaMonetization : BroadcasterAndRecieverSingletonPersistent<Tal
     }
 
     /// <summary>
-    /// Each call creates and loads a new BannerView and stores it in _bannerView. HideBannerAd acts
-    /// only on the latest one.
+    /// Each call destroys the previous BannerView, then creates and loads a new one and stores it in
+    /// _bannerView, the one HideBannerAd acts on.
     /// </summary>
     private void RequestBanner(AdPosition position)
     {
+        if (_bannerView != null)
+            _bannerView.Destroy();
         _bannerView = new BannerView(_bannerKey, AdSize.SmartBanner, position);
 
         // Register for ad events.

@@ -163,6 +163,16 @@ public class ShopTests
         Assert.Equal(2, AdsHost.RewardsGiven);
     }
 
+    [Fact]
+    public void AShownBannerReplacesTheLastAndHides()
+    {
+        Menu(0);
+        UnitySingletonPersistent<EventManager>.Instance.OnShowBannerAd.Invoke();
+        Assert.Single(AdsHost.Banners);
+        UnitySingletonPersistent<TalvaZaMonetization>.Instance.HideBannerAd();
+        Assert.Equal(0, AdsHost.BannersVisible);
+    }
+
     // ---- the rules ----
 
     [Fact]
