@@ -96,8 +96,10 @@ public class TalvaZaMonetization : BroadcasterAndRecieverSingletonPersistent<Tal
 
     private void RequestInterstitial()
     {        
-        // A new InterstitialAd is made for every request, and its handlers are attached before
-        // LoadAd.
+        // The previous InterstitialAd is destroyed and a new one is made for every request, and its
+        // handlers are attached before LoadAd.
+        if (_interstitial != null)
+            _interstitial.Destroy();
         _interstitial   = new InterstitialAd(_interstitialKey);
 
         // Called when an ad request has successfully loaded.
