@@ -31,7 +31,6 @@ public class VedioStreaming : MonoBehaviour
 		while (!_videoPlayer.isPrepared)
 		{
 			yield return waitTime;
-			break;
 		}
         
         Image.texture           = _videoPlayer.texture;
