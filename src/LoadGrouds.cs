@@ -111,7 +111,7 @@ public class LoadGrouds : MonoBehaviour
         else
         {
 
-            tab.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "Purchased";
+            tab.transform.Find("button").transform.Find("Text").GetComponent<Text>().text = "Purchase";
             tab.transform.Find("button").GetComponent<Button>().onClick.RemoveAllListeners();
             // The shop reads item_name_grounds, so it has to be set before purchaseGrounds runs.
             tab.transform.Find("button").GetComponent<Button>().onClick.AddListener(delegate { Shop.item_name_grounds = tab.name; NotPurchase(); Shop.item_name_grounds = tab.name; });
@@ -209,7 +209,7 @@ public class LoadGrouds : MonoBehaviour
                     Button useButton = child.transform.Find("button").GetComponent<Button>();
                     Text buttonText = (Text)useButton.transform.Find("Text").GetComponent<Text>();
                     useButton.interactable = true;
-                    buttonText.text = "Purchased";
+                    buttonText.text = "Purchase";
 
                 }
 
