@@ -62,11 +62,12 @@ public class LevelPanelUIEvents : BroadcasterAndReciever
     }
    
     /// <summary>
-    /// Each time the menu is enabled both fans start collapsed with their "enable" icons, matching
-    /// the false click flags.
+    /// Each time the menu is enabled both fans start collapsed with their "enable" icons, and the
+    /// click flags are set back to false to match.
     /// </summary>
     private void OnEnable()
     {
+        isSettingClick = isshareClick = false;
         Setting.GetComponent<Image>().sprite = enable_setting;
         Share.GetComponent<Image>().sprite = enable_share;
         hideButtons(socialButtons);
