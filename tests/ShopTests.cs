@@ -88,6 +88,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheOnlyUsableStrikerClosesTheInventoryAndResumes()
+    {
+        Menu(0);
+        PlayFabManager.Stats.metal = 1;
+        PlayFabManager.Stats.metal_health = 100;
+        TestHost.Run("click Canvas/Menu/Play", "wait 1", "click UICanvas/Stages/Content/1", "wait 1");
+        UseFromInventory("metal");
+        Assert.Null(TestHost.Find("UICanvas/Inventory"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Gm.IsPauseShop);
+    }
+
+    [Fact]
     public void AnOwnedGroundIsUsedAndAnUnownedOneIsSentToTheShop()
     {
         Game(500);
@@ -150,6 +163,16 @@ public class ShopTests
         Assert.Equal(2, AdsHost.RewardsGiven);
     }
 
+    [Fact]
+    public void AShownBannerReplacesTheLastAndHides()
+    {
+        Menu(0);
+        UnitySingletonPersistent<EventManager>.Instance.OnShowBannerAd.Invoke();
+        Assert.Single(AdsHost.Banners);
+        UnitySingletonPersistent<TalvaZaMonetization>.Instance.HideBannerAd();
+        Assert.Equal(0, AdsHost.BannersVisible);
+    }
+
     // ---- the rules ----
 
     [Fact]
@@ -195,6 +218,20 @@ public class ShopTests
         TestHost.Run("click UICanvas/Hud/Inventory", "click UICanvas/Inventory/Shop", "click UICanvas/Shop/StrikersTab",
             "click UICanvas/Shop/Strikers/metal");
         Assert.False(TestHost.Find<Button>("UICanvas/Shop/Strikers/UseIt").interactable);
+    }
+
+    [Fact]
+    public void TheGameShopPutsHeroBackInPlay()
+    {
+        Game(0);
+        PlayFabManager.Stats.metal = 1;
+        PlayFabManager.Stats.metal_health = 100;
+        UseFromInventory("metal");
+        TestHost.Run("click UICanvas/Hud/Inventory", "click UICanvas/Inventory/Shop", "click UICanvas/Shop/StrikersTab",
+            "click UICanvas/Shop/Strikers/defaultkancha", "click UICanvas/Shop/Strikers/UseIt", "wait 0.5");
+        Assert.Null(GameContants.selectedStrikerKancha);
+        Assert.Equal(2f, TestHost.Find<Rigidbody>("defaultkancha").mass);
+        Assert.Null(TestHost.Find("UICanvas/Shop"));
     }
 
     [Fact]
