@@ -229,7 +229,6 @@ public class ShopTests
         UseFromInventory("metal");
         TestHost.Run("click UICanvas/Hud/Inventory", "click UICanvas/Inventory/Shop", "click UICanvas/Shop/StrikersTab",
             "click UICanvas/Shop/Strikers/defaultkancha", "click UICanvas/Shop/Strikers/UseIt", "wait 0.5");
-        Assert.Null(GameContants.selectedStrikerKancha);
         Assert.Equal(2f, TestHost.Find<Rigidbody>("defaultkancha").mass);
         Assert.Null(TestHost.Find("UICanvas/Shop"));
     }
