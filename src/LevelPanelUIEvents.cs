@@ -15,11 +15,11 @@ using com.ootii.Messages;
 /// </summary>
 public class LevelPanelUIEvents : BroadcasterAndReciever
 {
-    [HeaderAttribute("Profile Pic")]
+    [Header("Profile Pic")]
     public Image ProfilePic;
-    [HeaderAttribute("Display Name")]
+    [Header("Display Name")]
     public Text DisplayName;
-    [HeaderAttribute("Clountry Name")]
+    [Header("Clountry Name")]
     public Text CountryName;
 
     public Text[] coins;

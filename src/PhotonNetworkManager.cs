@@ -179,7 +179,7 @@ public class PhotonNetworkManager : BroadcasterAndReciever
         }
         else
         {
-            if (index >= System.Linq.Enumerable.Count(UnitySingleton<GameManagerController>.Instance.Kanchayspawner.kanchaypool.playerKanchay))
+            if (index >= UnitySingleton<GameManagerController>.Instance.Kanchayspawner.kanchaypool.playerKanchay.Count)
             {
                 return;
             }

@@ -258,7 +258,7 @@ public class PlayerKancha: BroadcasterAndReciever, IMove
         }
         // The shot angle is measured from the x axis, so 90 is subtracted; an angle of 90 gives a
         // yaw of 0, which is straight forward.
-        gameObject.transform.localRotation = Quaternion.Euler(new Vector3(-(0), -(angle - 90), 0));
+        gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, -(angle - 90), 0));
         // The impulse depends on the swipe alone, whatever the frame rate.
         Rigibody.AddRelativeForce(Vector3.forward * distance * constForce, ForceMode.Impulse);
         if (gameObject.name == "jumping")
