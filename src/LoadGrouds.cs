@@ -185,7 +185,7 @@ public class LoadGrouds : MonoBehaviour
                 Ground ground = child.GetComponent<Ground>();
                 ground.isSelected = true;
                 Button useButton = child.transform.Find("button").GetComponent<Button>();
-                Text buttonText = (Text)useButton.transform.Find("Text").GetComponent<Text>();
+                Text buttonText = useButton.transform.Find("Text").GetComponent<Text>();
                 useButton.interactable = false;
                 buttonText.text = "SELECTED";
             }
@@ -199,7 +199,7 @@ public class LoadGrouds : MonoBehaviour
                 {
 
                     Button useButton = child.transform.Find("button").GetComponent<Button>();
-                    Text buttonText = (Text)useButton.transform.Find("Text").GetComponent<Text>();
+                    Text buttonText = useButton.transform.Find("Text").GetComponent<Text>();
                     useButton.interactable = true;
                     buttonText.text = "USE IT";
                 }
@@ -207,7 +207,7 @@ public class LoadGrouds : MonoBehaviour
                 {
 
                     Button useButton = child.transform.Find("button").GetComponent<Button>();
-                    Text buttonText = (Text)useButton.transform.Find("Text").GetComponent<Text>();
+                    Text buttonText = useButton.transform.Find("Text").GetComponent<Text>();
                     useButton.interactable = true;
                     buttonText.text = "Purchase";
 

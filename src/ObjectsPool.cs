@@ -35,11 +35,9 @@ public class ObjectsPool : MonoBehaviour {
 
 	GameObject returnObject(GameObject gameObject, List<GameObject> objectList,Vector3 initialPosition)
 	{
-		GameObject obj=null;
-
 		// An inactive object counts as free, so an object is returned to the pool simply by
 		// deactivating it.
-		obj=objectList.Find(IsObjectFree);
+		GameObject obj=objectList.Find(IsObjectFree);
 
 		// A reused object keeps its last position; initialPosition applies only to freshly created
 		// ones.
@@ -49,7 +47,7 @@ public class ObjectsPool : MonoBehaviour {
 
 		} else {
 			
-			obj=Instantiate(gameObject,initialPosition,gameObject.transform.rotation)as GameObject;
+			obj=Instantiate(gameObject,initialPosition,gameObject.transform.rotation);
 			// Keeps the prefab name instead of Unity's "(Clone)" suffix.
 			obj.name=gameObject.name;
 			objectList.Add(obj);
