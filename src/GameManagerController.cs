@@ -531,8 +531,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
         // health never goes below zero here.
         if (powerupHealth >= subHealth)
         {
-            float result = powerupHealth - subHealth;
-            powerupHealth = result;
+            powerupHealth -= subHealth;
         }
         else
         {
@@ -630,8 +629,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     {
         foreach (var item in coins)
         {
-            var value = PlayFabManager.Stats.coins;
-            item.text = value.ToString();
+            item.text = PlayFabManager.Stats.coins.ToString();
         }
 
     }
@@ -1087,9 +1085,7 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
         {
             counter += .3f;
             float x = Mathf.Lerp(0, dist, counter);
-            Vector3 pointA = origin;
-            Vector3 pointB = destination;
-            Vector3 pointAlongLine = x * Vector3.Normalize(pointB - pointA) + pointA;
+            Vector3 pointAlongLine = x * Vector3.Normalize(destination - origin) + origin;
             swipe.SetPosition(1, pointAlongLine);
             yield return new WaitForEndOfFrame();
         }

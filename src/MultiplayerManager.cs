@@ -83,8 +83,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
                 {
                     if (PhotonNetwork.insideLobby)
                     {
-                        string room = MultiplayerLoginSystem.Instance.InviteRoomId;
-                        PhotonNetworkController._instance.JoinRoom(room);
+                        PhotonNetworkController._instance.JoinRoom(MultiplayerLoginSystem.Instance.InviteRoomId);
                     }
                     else
                     {
@@ -135,8 +134,7 @@ public class MultiplayerManager : BroadcasterAndRecieverSingleton<MultiplayerMan
     IEnumerator WaitUntilJoinLoby()
     {
         yield return new WaitUntil(() => PhotonNetwork.insideLobby);
-        string room = MultiplayerLoginSystem.Instance.InviteRoomId;
-        PhotonNetworkController._instance.JoinRoom(room);
+        PhotonNetworkController._instance.JoinRoom(MultiplayerLoginSystem.Instance.InviteRoomId);
     }
 
     protected override void SubscribeToEvents()

@@ -101,37 +101,34 @@ public class PlayFabManager : BroadcasterAndRecieverSingletonPersistent<PlayFabM
     /// Resets every counter to zero and starts the stage list with the single default StageLevel.
     /// </summary>
     private void InitStats() {
-        var Data = Stats;
-        Data.level.Stages=new List<StageLevel>();
-        Data.level.Stages.Add(StageLevel);
+        Stats.level.Stages=new List<StageLevel>();
+        Stats.level.Stages.Add(StageLevel);
 
-        Data.score = 0;
-        Data.removeAds = 0;
-        Data.dry = 0;
-        Data.wet = 0;
-        Data.sandy = 0;
-        Data.rocky = 0;
-        Data.grassy = 0;
+        Stats.score = 0;
+        Stats.removeAds = 0;
+        Stats.dry = 0;
+        Stats.wet = 0;
+        Stats.sandy = 0;
+        Stats.rocky = 0;
+        Stats.grassy = 0;
 
-        Data.jumpy = 0;
-        Data.jumpy_health = 0;
-        Data.speedy = 0;
-        Data.speedy_health = 0;
-        Data.magic = 0;
-        Data.magic_health = 0;
-        Data.boomerang = 0;
-        Data.boomerang_health = 0;
-        Data.metal = 0;
-        Data.metal_health = 0;
-        Data.hero = 0;
-        Data.hero_health = 0;
-        Data.bouncy = 0;
-        Data.bouncy_health = 0;
+        Stats.jumpy = 0;
+        Stats.jumpy_health = 0;
+        Stats.speedy = 0;
+        Stats.speedy_health = 0;
+        Stats.magic = 0;
+        Stats.magic_health = 0;
+        Stats.boomerang = 0;
+        Stats.boomerang_health = 0;
+        Stats.metal = 0;
+        Stats.metal_health = 0;
+        Stats.hero = 0;
+        Stats.hero_health = 0;
+        Stats.bouncy = 0;
+        Stats.bouncy_health = 0;
 
-        Data.coins = 0;
-        Data.firstTimePlay = false;
-
-        Stats = Data;
+        Stats.coins = 0;
+        Stats.firstTimePlay = false;
     }
 
     /// <summary>

@@ -32,53 +32,37 @@ public class PowerUpPool : MonoBehaviour
     /// </summary>
     public GameObject ObjectInstantiate(GameObject gameObject,Vector3 initialPosition)
     {
-        List<GameObject> bomberrang = new List<GameObject>();
-        List<GameObject> jumping = new List<GameObject>();
-        List<GameObject> metal = new List<GameObject>();
-        List<GameObject> magic = new List<GameObject>();
-        List<GameObject> bouncy = new List<GameObject>();
-        List<GameObject> speedy = new List<GameObject>();
-        
-
-      
-        
         if (gameObject.name == "bomberrang")
         {
-          bomberrang = bomberRang_kancha;
-          return returnObject(gameObject, bomberrang, initialPosition);
+          return returnObject(gameObject, bomberRang_kancha, initialPosition);
 
         }
         
         else if (gameObject.name == "jumping")
         {
-             jumping = jumping_kancha;
-             return returnObject(gameObject, jumping, initialPosition);
+             return returnObject(gameObject, jumping_kancha, initialPosition);
 
         }
 
         else if (gameObject.name == "metal")
         {
-            metal = metal_kancha;
-            return returnObject(gameObject, metal, initialPosition);
+            return returnObject(gameObject, metal_kancha, initialPosition);
 
         }
         else if (gameObject.name == "magic")
         {
-            magic = magic_kancha;
-            return returnObject(gameObject, magic, initialPosition);
+            return returnObject(gameObject, magic_kancha, initialPosition);
 
         }
         
         else if (gameObject.name == "bouncy")
         {
-            bouncy = bouncy_kancha;
-            return returnObject(gameObject, bouncy, initialPosition);
+            return returnObject(gameObject, bouncy_kancha, initialPosition);
 
         }
         else if (gameObject.name == "speedy")
         {
-            speedy = speedy_kancha;
-            return returnObject(gameObject, speedy, initialPosition);
+            return returnObject(gameObject, speedy_kancha, initialPosition);
 
         }
 

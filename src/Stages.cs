@@ -54,22 +54,16 @@ public class Stages : BroadcasterAndReciever
         for (int i = 0; i < list.Count; i++)
         {
             StageLevel p = list[i];
-            StageLevel temp = new StageLevel();
-            temp.level = p.level;
-            temp.stars = p.stars;
-            temp.score = p.score;
 
-            if (temp.level == level)
+            if (p.level == level)
             {
-                if (temp.stars < stars)
+                if (p.stars < stars)
                 {
-                    temp.stars = stars;
-                    list[i].stars = temp.stars;
+                    list[i].stars = stars;
                 }
-                if (temp.score < score)
+                if (p.score < score)
                 {
-                    temp.score = score;
-                    list[i].score = temp.score;
+                    list[i].score = score;
                 }
 
                 break;
@@ -92,17 +86,6 @@ public class Stages : BroadcasterAndReciever
     public void AddNewStageJason(int level, int score, int reward, int stars)
     {
         List<StageLevel> list = PlayFabManager.Stats.level.Stages;
-
-        for (int i = 0; i < list.Count; i++)
-        {
-            StageLevel p = list[i];
-            StageLevel temp = new StageLevel();
-            temp.level = p.level;
-            temp.stars = p.stars;
-            temp.score = p.score;
-
-
-        }
 
         foreach (StageLevel s in list)
         {

@@ -265,11 +265,9 @@ public class UiEvents : BroadcasterAndReciever
 
     public void unlockNextLevelUsingCoins()
     {
-        int tempCoins = PlayFabManager.Stats.coins;
-
         // 25 coins is only the threshold for showing the confirmation. buyNextLevel checks again
         // against Levelprice.
-        if (tempCoins >= 25)
+        if (PlayFabManager.Stats.coins >= 25)
         {
             // The same alert is reused for several messages, so its yes/No/ok children are
             // switched for a confirmation.
@@ -377,9 +375,8 @@ public class UiEvents : BroadcasterAndReciever
     public void buyNextLevel()
     {
         Debug.Log("Coins: " + PlayFabManager.Stats.coins);
-        int tempCoins = PlayFabManager.Stats.coins;
 
-        if (tempCoins >= GameManagerController.Instance.Levelprice)
+        if (PlayFabManager.Stats.coins >= GameManagerController.Instance.Levelprice)
         {
             // The cap is 200 stages. At the cap, no coins are taken and only a message is shown.
             if (PlayFabManager.Stats.level.Stages.Count < 200)
