@@ -123,7 +123,7 @@ public class BallHitDetection : BroadcasterAndReciever
         }
 
         //..................BOMB DETECT
-        if(GameManagerController.Instance.IsBallRolling == true && col.gameObject.tag == "bomb" && GameManagerController.Instance.IsBallRolling == true)
+        if(GameManagerController.Instance.IsBallRolling == true && col.gameObject.tag == "bomb")
         {
             // Both bodies are stopped so nothing keeps rolling after the blast and game over.
             col.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
