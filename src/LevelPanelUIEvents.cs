@@ -105,14 +105,14 @@ public class LevelPanelUIEvents : BroadcasterAndReciever
             AudioManager.Instance.PlaySingleBG(AudioManager.Instance.MainMenuSound, 0.2f);
         });
         // A finished rewarded video grants 10 coins. The out-of-coins popup closes only if the
-        // balance then reaches 10, the same amount the reward gives.
+        // balance then reaches the play cost, which the multiplayer button asks for.
         EventSys.OnRewardedAdSucessfull.AddListener(() =>
         {
             Singleton.Instance.UpdateCoins(10);
             updateCoins();
             PlayFabManager.SaveToPlayerPref(true);
 
-            if (PlayFabManager.Stats.coins >= 10)
+            if (PlayFabManager.Stats.coins >= Singleton.PlayCost)
             {
                 outOfCoins.SetActive(false);
             }

@@ -77,7 +77,7 @@ public class UiEvents : BroadcasterAndReciever
         base.SubscribeToEvents();
 
         // Each rewarded ad adds a fixed 10 coins. The low-coins panel closes once the balance
-        // reaches 10, which is what GetTries deducts.
+        // reaches the play cost, which is what GetTries deducts.
         EventSys.OnRewardedAdSucessfull.AddListener(() =>
         {
             Singleton.Instance.UpdateCoins(10);
@@ -85,7 +85,7 @@ public class UiEvents : BroadcasterAndReciever
             ShowAlertBox("You Have Successfully Earned 10 Coins");
             PlayFabManager.SaveToPlayerPref(true);
 
-            if (PlayFabManager.Stats.coins >= 10)
+            if (PlayFabManager.Stats.coins >= Singleton.PlayCost)
             {
                 alert_coins_panel.SetActive(false);
             }
@@ -423,9 +423,9 @@ public class UiEvents : BroadcasterAndReciever
             if (Singleton.Instance.checkCoinAvailability())
             {
                 int tempCoins = PlayFabManager.Stats.coins;
-                // The cost is a fixed 10 coins. The label is updated from the local value because
+                // The cost is PlayCost coins. The label is updated from the local value because
                 // it is the same number just stored.
-                tempCoins = tempCoins - 10;
+                tempCoins = tempCoins - Singleton.PlayCost;
                 PlayFabManager.Stats.coins = tempCoins;
                 PlayFabManager.SaveToPlayerPref(true);
                 getTries_coins.text = tempCoins.ToString();
