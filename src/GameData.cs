@@ -23,23 +23,23 @@ public class GameData
     public byte[] ToBytes()
     {
         MemoryStream stream = new MemoryStream();
-        BinaryWriter input = new BinaryWriter(stream);
-        input.Write(Header);
+        BinaryWriter writer = new BinaryWriter(stream);
+        writer.Write(Header);
         // The id length is stored in a single byte.
-        input.Write((byte)mParticipantIdX.Length);
-        input.Write(mParticipantIdX.ToCharArray());
+        writer.Write((byte)mParticipantIdX.Length);
+        writer.Write(mParticipantIdX.ToCharArray());
 
         foreach (BallState ballState in listOfBallPos)
         {
-            input.Write(ballState.pos.x);
-            input.Write(ballState.pos.y);
-            input.Write(ballState.pos.z);
-            input.Write(ballState.rotation.x);
-            input.Write(ballState.rotation.y);
-            input.Write(ballState.rotation.z);
-            input.Write(ballState.rotation.w);
+            writer.Write(ballState.pos.x);
+            writer.Write(ballState.pos.y);
+            writer.Write(ballState.pos.z);
+            writer.Write(ballState.rotation.x);
+            writer.Write(ballState.rotation.y);
+            writer.Write(ballState.rotation.z);
+            writer.Write(ballState.rotation.w);
         }
-        input.Close();
+        writer.Close();
         byte[] result = stream.ToArray();
         stream.Close();
         return result;

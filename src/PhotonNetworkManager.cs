@@ -110,7 +110,7 @@ public class PhotonNetworkManager : BroadcasterAndReciever
 
     #region Spawn Kanchay
     [PunRPC]
-    public void SpawnKanchaForMultiplayer(int index, int playerid, Vector3 playerpos, int photonPlayer)
+    public void SpawnKanchaForMultiplayer(int index, int viewID, Vector3 playerpos, int photonPlayer)
     {
         // Index comes from the remote loop over eight slots, so any slot beyond the Kanchay array
         // is ignored rather than throwing.
@@ -123,7 +123,7 @@ public class PhotonNetworkManager : BroadcasterAndReciever
         // The networked PhotonView sits on the second child of the marble prefab, and its viewID
         // must be set before any sync traffic arrives.
         PhotonView pv = Go.transform.GetChild(1).GetComponent<PhotonView>();
-        pv.viewID = playerid;
+        pv.viewID = viewID;
         // Slot 0 is the player's own marble and is not added to kanchayList. Only that spawn
         // deducts coins and starts the gameplay music.
         if (index > 0)

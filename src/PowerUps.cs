@@ -149,14 +149,14 @@ public class PowerUps : BroadcasterAndReciever
     /// <summary>
     /// The object must have a child named "boomerang_mesh", or Find returns null and this throws.
     /// </summary>
-    private void SetPowerUp(Material material, Texture text, bool boomerangIsActive, string Name)
+    private void SetPowerUp(Material material, Texture texture, bool boomerangIsActive, string Name)
     {
         gameObject.GetComponent<Renderer>().sharedMaterial = material;
         if(!boomerangIsActive)
         {
             // Reading .material gives this renderer its own copy, so the texture change does not
             // reach others that share the material.
-            gameObject.GetComponent<Renderer>().material.mainTexture = text;
+            gameObject.GetComponent<Renderer>().material.mainTexture = texture;
         }
         gameObject.transform.Find("boomerang_mesh").gameObject.SetActive(boomerangIsActive);
         // These names are the strings PowerUpPool uses to pick its lists.
