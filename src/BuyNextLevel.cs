@@ -11,26 +11,26 @@ public class BuyNextLevel : MonoBehaviour {
 		// interactable.
 		var _count = PlayFabManager.Stats.level.Stages.Count;
 		if (_count >= 200) {
-			var b = this.gameObject.GetComponent<Button>();
-			b.interactable = false;
-			var t = this.gameObject.transform.Find("LevelCount");
-			var tt = t.GetComponent<Text>();
-			tt.text = "Congratulation! All Levels Are Unlocked";
+			var button = this.gameObject.GetComponent<Button>();
+			button.interactable = false;
+			var levelCount = this.gameObject.transform.Find("LevelCount");
+			var levelCountText = levelCount.GetComponent<Text>();
+			levelCountText.text = "Congratulation! All Levels Are Unlocked";
 		}
 	}
 	public void setLevelToUnlock(){
 		// The price is stored before the alert opens, so the confirmation reads the price of this
 		// button.
 		UnitySingleton<GameManagerController>.Instance.Levelprice = level_price;
-		var y = UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("yes").gameObject;
-		var x = UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("No").gameObject;
-		var k =UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("ok").gameObject;
-		var l = UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("info").GetComponent<Text>();
+		var yes = UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("yes").gameObject;
+		var no = UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("No").gameObject;
+		var ok =UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("ok").gameObject;
+		var info = UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.transform.Find ("info").GetComponent<Text>();
 		// The alert is reused for other messages, so yes/No are shown and ok is hidden each time.
-		y.SetActive (true);
-		x.SetActive (true);
-		k.SetActive (false);
-		l.text = "Are you sure you want to unlock next level?";
+		yes.SetActive (true);
+		no.SetActive (true);
+		ok.SetActive (false);
+		info.text = "Are you sure you want to unlock next level?";
 		UnitySingleton<GameManagerController>.Instance.levekunlocked_alert.SetActive (true);
 	}
 }

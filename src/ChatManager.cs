@@ -32,7 +32,7 @@ public class ChatManager : MonoBehaviour, IChatClientListener
     /// True while the invitation panel is handling invites. Invites that arrive meanwhile only join
     /// the stack.
     /// </summary>
-    bool action;
+    bool isShowingInvitation;
     public ChatClient ChatClient;
     /// <summary>
     /// A stack, so the newest pending invite is shown first.
@@ -101,9 +101,9 @@ public class ChatManager : MonoBehaviour, IChatClientListener
             if (MessageObj.Ack)
             {
                 Invites.Push(MessageObj);
-                if (!action)
+                if (!isShowingInvitation)
                 {
-                    action = true;
+                    isShowingInvitation = true;
                     ShowInvitation();
                 }
             }
@@ -160,7 +160,7 @@ public class ChatManager : MonoBehaviour, IChatClientListener
         }
         else
         {
-            action = false;
+            isShowingInvitation = false;
             GameObject invitePanel = GameObject.Find("UICanvas").transform.Find("InviatationPanel").gameObject;
                 invitePanel.transform.GetChild(0).DOScale(0, .3f).OnComplete(()=> {
                     invitePanel.SetActive(false);
@@ -208,7 +208,7 @@ public class ChatManager : MonoBehaviour, IChatClientListener
         {
             return;
         }
-        action = false;
+        isShowingInvitation = false;
         // Without a Facebook login, only the login starts and the room is not joined.
         if (FB.IsLoggedIn)
         {
@@ -237,7 +237,7 @@ public class ChatManager : MonoBehaviour, IChatClientListener
         // stack, so a declined invite is not shown again.
         if (Invites.Count > 0)
         {
-            action = false;
+            isShowingInvitation = false;
             foreach (MultiplayerGameData item in Invites)
             {
                 MultiplayerGameData GameMessage = new MultiplayerGameData

@@ -332,11 +332,11 @@ public class GameInputController : BroadcasterAndReciever
         // Angle comes from screen-space pixels and length from world space. For example, a drag
         // from (0,0) to (100,100) gives 45 degrees.
         float length = GetLength(_startpos, _endpos);
-        float a = GetAngle(_startpos, _endpos);
+        float angle = GetAngle(_startpos, _endpos);
 
         if (imove != null)
         {
-            imove.MovePlayer(a, length, ConstForce);
+            imove.MovePlayer(angle, length, ConstForce);
         }
         EventSys.OnSwipe.Invoke();
         // The trail is drawn at the Swipe object's height, so it lies flat on that plane whatever

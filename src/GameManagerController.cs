@@ -398,9 +398,9 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     {
         // Gives back all 3 tries and shows every icon.
         this.playertries = 3;
-        foreach (var at in this.Playertries)
+        foreach (var tryIcon in this.Playertries)
         {
-            at.SetActive(true);
+            tryIcon.SetActive(true);
         }
     }
 
@@ -544,42 +544,42 @@ public class GameManagerController : BroadcasterAndRecieverSingleton<GameManager
     /// </summary>
     public void CheckPowerUpHealthEmpty(string name)
     {
-        float t = 0;
+        float health = 0;
 
         if (name == "bomberrang")
         {
-            t = PlayFabManager.Stats.boomerang_health;
-            if (t <= 0)
+            health = PlayFabManager.Stats.boomerang_health;
+            if (health <= 0)
                 EventSys.OnPowerUpEnd.Invoke();
         }
         else if (name == "metal")
         {
-            t = PlayFabManager.Stats.metal_health;
-            if (t <= 0)
+            health = PlayFabManager.Stats.metal_health;
+            if (health <= 0)
                 EventSys.OnPowerUpEnd.Invoke();
         }
         else if (name == "jumping")
         {
-            t = PlayFabManager.Stats.jumpy_health;
-            if (t <= 0)
+            health = PlayFabManager.Stats.jumpy_health;
+            if (health <= 0)
                 EventSys.OnPowerUpEnd.Invoke();
         }
         else if (name == "bouncy")
         {
-            t = PlayFabManager.Stats.bouncy_health;
-            if (t <= 0)
+            health = PlayFabManager.Stats.bouncy_health;
+            if (health <= 0)
                 EventSys.OnPowerUpEnd.Invoke();
         }
         else if (name == "speedy")
         {
-            t = PlayFabManager.Stats.speedy_health;
-            if (t <= 0)
+            health = PlayFabManager.Stats.speedy_health;
+            if (health <= 0)
                 EventSys.OnPowerUpEnd.Invoke();
         }
         else if (name == "magic")
         {
-            t = PlayFabManager.Stats.magic_health;
-            if (t <= 0)
+            health = PlayFabManager.Stats.magic_health;
+            if (health <= 0)
                 EventSys.OnPowerUpEnd.Invoke();
         }
     }

@@ -128,22 +128,22 @@ public class GameSelection : MonoBehaviour
     {
 
         // LoadChallengers has removed the earlier tabs, so ChallengeParent holds only this set.
-        foreach (var item1 in friendlist)
+        foreach (var friend in friendlist)
         {
-            GameObject player = Instantiate(ChallengeTab);
-            InviteFriend TabInviteFriend = player.GetComponent<InviteFriend>();
+            GameObject tab = Instantiate(ChallengeTab);
+            InviteFriend TabInviteFriend = tab.GetComponent<InviteFriend>();
 
-            TabInviteFriend.Id = item1.Id;
-            TabInviteFriend.Name = item1.Name;
+            TabInviteFriend.Id = friend.Id;
+            TabInviteFriend.Name = friend.Name;
             // The child named "pic" must exist on the prefab; Find returns null otherwise and
             // .gameObject throws.
-            StartCoroutine(DownloadProfilePic(item1.Id, player.transform.Find("pic").gameObject));
+            StartCoroutine(DownloadProfilePic(friend.Id, tab.transform.Find("pic").gameObject));
             // The name label is expected to be the first child of the prefab.
-            player.transform.GetChild(0).GetComponent<Text>().text = TabInviteFriend.Name;
-            player.transform.parent = ChallengeParent.transform;
+            tab.transform.GetChild(0).GetComponent<Text>().text = TabInviteFriend.Name;
+            tab.transform.parent = ChallengeParent.transform;
             /////Somtimes Instantiate Change the Local Scale of the Prefab
-            player.transform.localScale = new Vector3(1, 1, 1);
-            _ChallengetabsList.Add(player);
+            tab.transform.localScale = new Vector3(1, 1, 1);
+            _ChallengetabsList.Add(tab);
         }
     }
     public void InviteEvent()
@@ -181,19 +181,19 @@ public class GameSelection : MonoBehaviour
         Debug.Log("count="+MultiplayerLoginSystem.Instance.FriendList.Count);
         // Like LoadChallengers, the earlier tabs go first, so each friend is listed once.
         ClearTabs(_invitetabsList);
-        foreach (var item1 in MultiplayerLoginSystem.Instance.FriendList)
+        foreach (var friend in MultiplayerLoginSystem.Instance.FriendList)
         {
-            GameObject player = Instantiate(InviteTab);
-            InviteFriend TabInviteFriend = player.GetComponent<InviteFriend>();
+            GameObject tab = Instantiate(InviteTab);
+            InviteFriend TabInviteFriend = tab.GetComponent<InviteFriend>();
 
-            TabInviteFriend.Id = item1.Id;
-            TabInviteFriend.Name = item1.Name;
-            player.transform.GetChild(0).GetComponent<Text>().text = TabInviteFriend.Name;
-            StartCoroutine(DownloadProfilePic(item1.Id, player.transform.Find("pic").gameObject));
-            player.transform.parent = InviteParent.transform;
+            TabInviteFriend.Id = friend.Id;
+            TabInviteFriend.Name = friend.Name;
+            tab.transform.GetChild(0).GetComponent<Text>().text = TabInviteFriend.Name;
+            StartCoroutine(DownloadProfilePic(friend.Id, tab.transform.Find("pic").gameObject));
+            tab.transform.parent = InviteParent.transform;
             /////Somtimes Instantiate Change the Local Scale of the Prefab
-            player.transform.localScale = new Vector3(1, 1, 1);
-            _invitetabsList.Add(player);
+            tab.transform.localScale = new Vector3(1, 1, 1);
+            _invitetabsList.Add(tab);
         }
 
 

@@ -17,7 +17,7 @@ public class TutorController : BroadcasterAndReciever {
     public GameObject kanchayinfo_panel;
 
     GameObject hand;
-    GameObject obj1;
+    GameObject selectedMarker;
 
 	// Use this for initialization
 	protected override void Start () {
@@ -92,9 +92,9 @@ public class TutorController : BroadcasterAndReciever {
 
     public void deleteSelected()
     {
-        if (obj1 != null)
+        if (selectedMarker != null)
         {
-            Destroy(obj1);
+            Destroy(selectedMarker);
         }
     }
 

@@ -21,14 +21,14 @@ public class Side_wall : MonoBehaviour {
 		}
 
 		if (col.gameObject.tag == "Player") {
-				PlayerKancha pl_c=col.gameObject.GetComponent<PlayerKancha>();
+				PlayerKancha playerKancha=col.gameObject.GetComponent<PlayerKancha>();
 
-				if (GameManagerController.Instance.IsBallRolling == true && pl_c._turnType==PlayerKancha.TurnType.PotTurn && !onceHit) {
+				if (GameManagerController.Instance.IsBallRolling == true && playerKancha._turnType==PlayerKancha.TurnType.PotTurn && !onceHit) {
 					
 					onceHit = true;
 					GameManagerController.Instance.bonusCount++;
 					// Adds hitWallScore, 10 by default, once per wall.
-					pl_c.Score += hitWallScore;
+					playerKancha.Score += hitWallScore;
 				} 
 			}
 			
