@@ -118,7 +118,7 @@ public static partial class Scenes
         ui.GameOver_UseCoinsToUnlockNext = Button("UnlockNext", ui.gameover_panel.transform, ui, "unlockNextLevelUsingCoins").gameObject;
         Button("Home", ui.gameover_panel.transform, ui, "close_gameOver");
 
-        gm.coins = new[] { hudCoins, ui.getTries_coins, gm.CoinLevelCompleted, stages.coinsCounter };
+        gm.coins = new[] { hudCoins, ui.getTries_coins, stages.coinsCounter };
         gm.KanchaSelectionPanel = Ui("KanchaSelection", canvas, false);
         gm.Startlevel_Panel = Ui("StartLevel", canvas, false);
         gm.StartLevelPanelCoinsInfo = Label("Coins", gm.Startlevel_Panel.transform);

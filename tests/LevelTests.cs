@@ -267,6 +267,7 @@ public class LevelTests
 
         Assert.True(Shown("UICanvas/LevelCompleted"));
         Assert.Equal(2, PlayFabManager.Stats.coins);
+        Assert.Equal("2", Text("UICanvas/LevelCompleted/Coins"));
         Assert.Equal(2, PlayFabManager.Stats.level.Stages.Single(s => s.level == 2).stars);
         Assert.Equal(50, PlayFabManager.Stats.level.Stages.Single(s => s.level == 2).score);
         Assert.Equal(3, PlayFabManager.Stats.level.Stages.Count);
